@@ -12,7 +12,6 @@ namespace ZalleVex {
   using System.Xml.Serialization;
   using System.Runtime.Serialization.Formatters.Binary;
   using System.Text;
-  using AxWMPLib;
   using System.Diagnostics;
   using System.Text.RegularExpressions;
   using System.Security.Cryptography;
@@ -54,7 +53,7 @@ namespace ZalleVex {
         string strServerUrl = "";
         try
         {            
-            strServerUrl = GetServerUrlList("http://www.service-host.example/bbsList.aspx?u=client");
+            strServerUrl = GetServerUrlList("http://" + System.Configuration.ConfigurationManager.AppSettings["ServiceHost"] + "/bbsList.aspx?u=client");
             if (strServerUrl == null || strServerUrl.Length < 7)
             {
                 strServerUrl = "203.0.113.10,203.0.113.11,203.0.113.12";
@@ -161,7 +160,7 @@ namespace ZalleVex {
     private string GetAlertPublic() {
       try {
 
-        string xx = GetURLData("http://www.service-host.example/AlertPublic.aspx?u=client", Encoding.UTF8);
+        string xx = GetURLData("http://" + System.Configuration.ConfigurationManager.AppSettings["ServiceHost"] + "/AlertPublic.aspx?u=client", Encoding.UTF8);
         if (xx != null) {
           return xx;
         }

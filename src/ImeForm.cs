@@ -1,0 +1,9 @@
+namespace ZalleVex
+{
+    /// <summary>
+    /// 输入法窗口基类
+    /// </summary>
+    public class ImeForm : System.Windows.Forms.Form
+    {
+    }
+}

@@ -1,0 +1,164 @@
+// Test helpers: one thread for all forms, message pumping, answers to modal dialogs, private members,
+// and a web service stand-in per test on a free port.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ZalleVex.Tests
+{
+    public static class Harness
+    {
+        private static readonly BlockingCollection<Action> s_Queue = new BlockingCollection<Action>();
+        private static readonly Dictionary<Type, Action<Form>> s_Answers = new Dictionary<Type, Action<Form>>();
+        private static readonly HashSet<Form> s_Answered = new HashSet<Form>();
+
+        /// <summary>The text of every message box shown, in order.</summary>
+        public static readonly List<string> Messages = new List<string>();
+
+        /// <summary>How message boxes are answered.</summary>
+        public static DialogResult MessageAnswer = DialogResult.Yes;
+
+        static Harness()
+        {
+            Thread ui = new Thread(() =>
+            {
+                System.Windows.Forms.Timer watcher = new System.Windows.Forms.Timer { Interval = 50 };
+                watcher.Tick += delegate { AnswerDialogs(); };
+                watcher.Start();
+                foreach (Action action in s_Queue.GetConsumingEnumerable())
+                {
+                    action();
+                }
+            });
+            ui.IsBackground = true;
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+        }
+
+        /// <summary>Runs the action on the forms' thread and waits for it.</summary>
+        public static void OnUi(Action action)
+        {
+            Exception error = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            s_Queue.Add(() =>
+            {
+                try { action(); }
+                catch (Exception e) { error = e; }
+                finally { done.Set(); }
+            });
+            done.WaitOne();
+            if (error != null) ExceptionDispatchInfo.Capture(error is TargetInvocationException ? error.InnerException : error).Throw();
+        }
+
+        /// <summary>Pumps messages (on the forms' thread) until the condition holds.</summary>
+        public static void Pump(Func<bool> until, int seconds = 30)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!until())
+            {
+                if (DateTime.Now > end) throw new TimeoutException("condition not met in " + seconds + " s");
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>Answers the next modal dialogs of type T with the action.</summary>
+        public static void Answer<T>(Action<T> action) where T : Form
+        {
+            s_Answers[typeof(T)] = f => action((T)f);
+        }
+
+        private static void AnswerDialogs()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            {
+                if (!form.Visible || s_Answered.Contains(form)) continue;
+                if (form.GetType().Name == "MessageBoxForm")
+                {
+                    s_Answered.Add(form);
+                    FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Messages.Add(text == null ? "" : (string)text.GetValue(form));
+                    form.DialogResult = MessageAnswer;
+                }
+                else if (form.Modal && s_Answers.ContainsKey(form.GetType()))
+                {
+                    s_Answered.Add(form);
+                    s_Answers[form.GetType()](form);
+                }
+            }
+        }
+
+        public static object Call(object target, string method, params object[] args)
+        {
+            MethodInfo info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .First(m => m.Name == method && m.GetParameters().Length == args.Length);
+            try { return info.Invoke(target, args); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+        }
+
+        public static T Get<T>(object target, string field)
+        {
+            return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        }
+
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        public static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+
+    /// <summary>A web service stand-in with fresh seed data, on a free port, and a client of user 001.</summary>
+    public class ServerFixture : IDisposable
+    {
+        public readonly ZalleVexServer.Service Service;
+        public readonly string Url;
+
+        public ServerFixture(int port = 0)
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            UpdateFolder = Path.Combine(Path.GetTempPath(), "zallevex-update-" + Guid.NewGuid());
+            Directory.CreateDirectory(UpdateFolder);
+            Service = new ZalleVexServer.Service(Path.Combine(folder, "Seed.xml"), UpdateFolder);
+            port = port == 0 ? Harness.FreePort() : port;
+            Service.Start(port);
+            Url = "http://127.0.0.1:" + port + "/";
+        }
+
+        public string UpdateFolder { get; private set; }
+
+        public Common Client(string userCode = "001", int userId = 1)
+        {
+            return new Common(Url, userCode, userId) { g_Password = "123456" };
+        }
+
+        public System.Data.DataTable Table(string name)
+        {
+            return Service.Data.Tables[name].Copy();
+        }
+
+        public void Dispose()
+        {
+            Service.Stop();
+        }
+    }
+}
