@@ -145,6 +145,7 @@ namespace ZalleVex {
           StreamReader sr = new StreamReader(ResponseStream, Encoding.Default);
 
           string Result = sr.ReadToEnd();
+          sr.Close();
           return Result;
       }
       catch (Exception ex) {

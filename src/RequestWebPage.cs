@@ -25,8 +25,11 @@ namespace ZalleVex
                 Encoding enc = Encoding.GetEncoding("gb2312");
                 WebResponse response = request.GetResponse();
                 Stream stream = response.GetResponseStream();
-                StreamReader sr = new StreamReader(stream, enc);
-                return sr.ReadToEnd();
+                // Closed, so that the connection goes back to the pool (Mono keeps it otherwise).
+                using (StreamReader sr = new StreamReader(stream, enc))
+                {
+                    return sr.ReadToEnd();
+                }
             }
             catch (Exception e)
             {

@@ -83,6 +83,7 @@ namespace ZalleVexServer
             {
                 return;
             }
+            System.Threading.Interlocked.Increment(ref m_InFlight);
             try
             {
                 byte[] reply = Handle(context.Request);
@@ -95,6 +96,17 @@ namespace ZalleVexServer
                 context.Response.StatusCode = 500;
             }
             context.Response.Close();
+            m_LastRequest = DateTime.Now;
+            System.Threading.Interlocked.Decrement(ref m_InFlight);
+        }
+
+        private int m_InFlight;
+        private DateTime m_LastRequest = DateTime.Now;
+
+        /// <summary>True when no request is being answered and none came for the given time.</summary>
+        public bool IsQuiet(TimeSpan time)
+        {
+            return m_InFlight == 0 && DateTime.Now - m_LastRequest > time;
         }
 
         private byte[] Handle(HttpListenerRequest request)

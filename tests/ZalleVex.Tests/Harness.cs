@@ -99,6 +99,35 @@ namespace ZalleVex.Tests
             }
         }
 
+        /// <summary>
+        /// Gets past the "expired" alert the way a learner would: recharges with a card, the billing
+        /// stand-in set paid by this test's own call. The account check itself still answers "expired".
+        /// </summary>
+        public static void RechargeWhenAlerted()
+        {
+            ZalleVexServer.Service.SetPaidForTest(true);
+            Answer<AlertRecharge>(alert => Later(alert, () => Call(alert, "button_Recharge_Click", null, EventArgs.Empty)));
+            Answer<Rechange>(form => Later(form, () =>
+            {
+                Get<TextBox>(form, "textBox_CardNo").Text = "CARD-001";
+                Get<TextBox>(form, "textBox_CardPassword").Text = "8888";
+                Call(form, "button_OK_Click", null, EventArgs.Empty);
+            }));
+        }
+
+        /// <summary>Runs the action on the form's thread once the current event has returned.</summary>
+        public static void Later(Control control, Action action)
+        {
+            control.BeginInvoke(action);
+        }
+
+        /// <summary>Opens a window by name through Model, as the program does, and returns it.</summary>
+        public static T Open<T>(Model model, string name, Common common) where T : Form
+        {
+            model.ShowWindow(name, common);
+            return Application.OpenForms.OfType<T>().Last();
+        }
+
         public static object Call(object target, string method, params object[] args)
         {
             MethodInfo info = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
@@ -156,9 +185,17 @@ namespace ZalleVex.Tests
             return Service.Data.Tables[name].Copy();
         }
 
+        /// <summary>
+        /// Closes the windows and lets the downloads they started end (TaskManage retries a download
+        /// for as long as the service is down, so the service stays up).
+        /// </summary>
         public void Dispose()
         {
-            Service.Stop();
+            Harness.OnUi(() =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
+                Harness.Pump(() => Service.IsQuiet(TimeSpan.FromSeconds(1)));
+            });
         }
     }
 }
