@@ -18,6 +18,16 @@ namespace ZalleVex.Tests
         }
 
         [Fact]
+        public void PretreatmentSentence_WritesBothSentencesWithTheSameContractions()
+        {
+            Common common = new Common("http://127.0.0.1:1/", "001", 1);
+            string standard = "She would like tea, but I cannot stay.", answer = "She'd like tea, but I can not stay.";
+            common.PretreatmentSentence(ref standard, ref answer);
+            Assert.Equal("She'd like tea, but I can't stay.", standard);
+            Assert.Equal(standard, answer);
+        }
+
+        [Fact]
         public void SetConfig_IsReadBackByANewCommon_AndClearConfigTurnsItOff()
         {
             string note = Path.Combine(Application.StartupPath, "Note");

@@ -60,5 +60,74 @@ namespace ZalleVex.Tests
             Assert.Equal(1, task["T_ARTICLE_ID"]);
             Assert.Equal(2, task["FINISHED_FLAG"]);
         }
+    
+        [Fact]
+        public void CheckResult_MarksTheFirstWrongWord()
+        {
+            Harness.OnUi(() =>
+            {
+                Listen listen = new Listen(m_Server.Client(), new Model());
+                int length = 0;
+                Assert.Equal(19, Harness.Call(listen, "CheckResult", "Then I walk in the park.", "Then I walk in the garden", length));
+                object[] args = { "Then I walk in the park.", "Them I walk in the park", 0 };
+                Assert.Equal(0, typeof(Listen).GetMethod("CheckResult", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(listen, args));
+                Assert.Equal(4, args[2]);
+                Assert.Equal("Then I walk in the park.", Harness.Get<Label>(listen, "label_Result").Text);
+            });
+        }
+
+        [Fact]
+        public void AllSentencesRight_OffersHarderMaterial_AndEasyRaisesTheLevel()
+        {
+            Common common = m_Server.Client();
+            Harness.OnUi(() =>
+            {
+                Harness.RechargeWhenAlerted();
+                string flagShown = null;
+                Harness.Answer<SelectDifficulty>(form => Harness.Later(form, () =>
+                {
+                    flagShown = Harness.Get<Button>(form, "button_Difficult").Visible ? "all" : "harder";
+                    Harness.Call(form, "button_Easy_Click", null, EventArgs.Empty);
+                }));
+                Listen listen = Harness.Open<Listen>(new Model(), "Dictate", common);
+                Harness.Pump(() => Harness.Get<string>(listen, "m_T_SENTENCE_ID") == "101");
+                // The article is submitted with the button once the service has judged every answer.
+                Harness.MessageAnswer = DialogResult.No;
+                foreach (string sentence in new[] { "I get up at six every day.", "Then I walk in the park.", "The air is fresh and cool.", "I am happy in the morning." })
+                {
+                    Answer(listen, sentence);
+                }
+                Harness.MessageAnswer = DialogResult.Yes;
+                Harness.Pump(() => m_Server.Table("T_DICTATE_ARTICLE_HIS").Rows.Count == 4);
+                Harness.Call(listen, "button_SubmitArticle_Click", null, EventArgs.Empty);
+                Harness.Pump(() => Application.OpenForms.OfType<Review>().Any());
+                Assert.Equal("harder", flagShown);
+            });
+            Assert.Equal(4, m_Server.Table("USER_INFO").Rows.Find(1)["CURRENT_DEGREE"]);
+        }
+
+        [Fact]
+        public void NoArticleLeftAtTheLevel_AsksForAnotherLevel_AndOpensTheStudyWindowThere()
+        {
+            m_Server.Service.Data.Tables["USER_INFO"].Rows.Find(1)["CURRENT_DEGREE"] = 6;
+            m_Server.Service.Data.AcceptChanges();
+            Common common = m_Server.Client();
+            Harness.OnUi(() =>
+            {
+                Harness.RechargeWhenAlerted();
+                bool fitOffered = true;
+                Harness.Answer<SelectDifficulty>(form => Harness.Later(form, () =>
+                {
+                    fitOffered = Harness.Get<Button>(form, "button_Fit").Visible;
+                    Harness.Call(form, "button_Easy_Click", null, EventArgs.Empty);
+                }));
+                Harness.Open<Listen>(new Model(), "Dictate", common);
+                Assert.Contains("您好！当前级别的内容已经学完，请选择更简单或者更难的短篇进行学习！", Harness.Messages);
+                Assert.False(fitOffered);
+                Listen next = Application.OpenForms.OfType<Listen>().Last(form => !form.IsDisposed);
+                Harness.Pump(() => Harness.Get<string>(next, "m_T_ARTICLE_ID") == "5");
+            });
+            Assert.Equal(7, m_Server.Table("USER_INFO").Rows.Find(1)["CURRENT_DEGREE"]);
+        }
     }
 }

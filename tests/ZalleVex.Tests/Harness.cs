@@ -125,7 +125,7 @@ namespace ZalleVex.Tests
         public static T Open<T>(Model model, string name, Common common) where T : Form
         {
             model.ShowWindow(name, common);
-            return Application.OpenForms.OfType<T>().Last();
+            return Application.OpenForms.OfType<T>().Last(form => !form.IsDisposed);
         }
 
         public static object Call(object target, string method, params object[] args)
