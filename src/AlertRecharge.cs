@@ -184,6 +184,7 @@ namespace ZalleVex
                 // the chat open.
                 if (rechange.ShowDialog() == DialogResult.Yes)
                 {
+                    m_Model.g_MessageFormFlag = false;
                     DialogResult = DialogResult.Yes;
                     m_Common.g_MessageWindow_State_Flag = true;
                     this.Dispose();

@@ -36,7 +36,6 @@ namespace ZalleVexServer
 
         public readonly DataSet Data = new DataSet("ZalleVex");
         private readonly string m_UpdateFolder;
-        private readonly object m_Lock = new object();
         private HttpListener m_Listener;
 
         public Service(string seedFile, string updateFolder)
@@ -204,7 +203,7 @@ namespace ZalleVexServer
             param.LoadXml(string.IsNullOrEmpty(docXml) ? "<Param/>" : FromBase64(docXml));
             DataSet input = string.IsNullOrEmpty(dsInput) ? null
                 : (DataSet)new BinaryFormatter().Deserialize(new MemoryStream(Convert.FromBase64String(dsInput)));
-            lock (m_Lock)
+            lock (Data)
             {
                 try
                 {
@@ -379,7 +378,7 @@ namespace ZalleVexServer
         private byte[] SentenceAudio(string sentenceId)
         {
             DataRow sentence;
-            lock (m_Lock)
+            lock (Data)
             {
                 sentence = Data.Tables["T_SENTENCE"].Rows.Find(int.Parse(sentenceId));
             }

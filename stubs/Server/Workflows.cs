@@ -291,7 +291,7 @@ namespace ZalleVexServer
             string xml = body.TrimStart().StartsWith("<") ? body : FromBase64(body);
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(xml);
-            lock (m_Lock)
+            lock (Data)
             {
                 int key = NewKey("T_FORUM_POST", 1);
                 Table("T_FORUM_POST").Rows.Add(key, Value(doc, "UserCode"), Value(doc, "Title"), Value(doc, "Content"));
@@ -303,7 +303,7 @@ namespace ZalleVexServer
         private string ForumPage(string postId)
         {
             DataRow post;
-            lock (m_Lock)
+            lock (Data)
             {
                 post = Table("T_FORUM_POST").Rows.Find(int.Parse(postId));
             }

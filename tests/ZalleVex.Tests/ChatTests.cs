@@ -1,0 +1,62 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace ZalleVex.Tests
+{
+    public class ChatTests : IDisposable
+    {
+        private readonly ServerFixture m_Server = new ServerFixture();
+
+        public void Dispose()
+        {
+            m_Server.Dispose();
+        }
+
+        [Fact]
+        public void AWaitingMessageReachesTheTranscript_AndASentOneIsStored()
+        {
+            Common common = m_Server.Client();
+            string transcript = null;
+            Harness.OnUi(() =>
+            {
+                Harness.Answer<AlertRecharge>(chat => Harness.Later(chat, () =>
+                {
+                    RichTextBox record = Harness.Get<RichTextBox>(chat, "richTextBox_Recode");
+                    Harness.Pump(() => record.Text.Contains("您好，欢迎使用在线客服！"));
+                    Harness.Get<RichTextBox>(chat, "richTextBox_Message").Text = "How do I recharge?";
+                    Harness.Call(chat, "button_Send_Click", null, EventArgs.Empty);
+                    transcript = record.Text;
+                    Harness.Call(chat, "button_Cancel_Click", null, EventArgs.Empty);
+                }));
+                Harness.Call(new Listen(common, new Model()), "label_ServiceOnLine_Click", null, EventArgs.Empty);
+            });
+            Assert.Contains("在线客服 (2026-12-01 09:00:00)\r\n您好，欢迎使用在线客服！有问题请随时留言。", transcript);
+            Assert.Contains("How do I recharge?", transcript);
+            Harness.Pump(() => m_Server.Table("T_MESSAGE").Select("MESSAGE = 'How do I recharge?' and FROM_USER = 1").Length == 1);
+            Assert.Equal(1, m_Server.Table("T_MESSAGE").Rows.Find(1)["DELIVERED"]);
+        }
+
+        [Fact]
+        public void AWaitingCountReachesTheServiceLink()
+        {
+            Common common = m_Server.Client();
+            Harness.OnUi(() =>
+            {
+                Harness.RechargeWhenAlerted();
+                Listen listen = Harness.Open<Listen>(new Model(), "Dictate", common);
+                // The alert at the start has delivered the seed message; customer service writes again.
+                lock (m_Server.Service.Data)
+                {
+                    m_Server.Service.Data.Tables["T_MESSAGE"].Rows.Add(1000, 1, "001", 0, "Your card arrived.", DateTime.Now, 0);
+                    m_Server.Service.Data.AcceptChanges();
+                }
+                LinkLabel link = Harness.Get<LinkLabel>(listen, "linkLabel_Service");
+                Harness.Pump(() => link.Text == "在线客服：您有1条新的短消息！");
+                Assert.True(Harness.Get<PictureBox>(listen, "pictureBox_MessageFlash").Visible);
+            });
+        }
+    }
+}
