@@ -360,9 +360,9 @@ namespace ZalleVex
                     Directory.Delete("TempFile", true);
                 }
 
-                if (Directory.Exists("Update\\Files"))
+                if (Directory.Exists(LocalPath("Update\\Files")))
                 {
-                    Directory.Delete("Update\\Files", true);
+                    Directory.Delete(LocalPath("Update\\Files"), true);
                 }
             }
             catch (Exception exp)
@@ -401,7 +401,7 @@ namespace ZalleVex
                     throw new Exception("Invalid update file path.");
                 }
 
-                File.Move("TempFile\\" + fileName, updateFilePath);
+                File.Move(LocalPath("TempFile\\" + fileName), LocalPath(updateFilePath));
             }
             catch (Exception exp)
             {
@@ -436,21 +436,21 @@ namespace ZalleVex
                 throw new Exception("Invalid update file path.");
             }
 
-            if (File.Exists(updateFilePath))
+            if (File.Exists(LocalPath(updateFilePath)))
             {
                 string moveFilePath = "TempFile\\" + fileName;
                 int i = 0;
-                while (File.Exists(moveFilePath))
+                while (File.Exists(LocalPath(moveFilePath)))
                 {
                     moveFilePath = "TempFile\\" + "temp" + i.ToString() + fileName;
                     i++;
                 }
-                File.Move(updateFilePath, moveFilePath);
+                File.Move(LocalPath(updateFilePath), LocalPath(moveFilePath));
             }
 
-            if (File.Exists("Update\\Files\\" + fileName))
+            if (File.Exists(LocalPath("Update\\Files\\" + fileName)))
             {
-                File.Move("Update\\Files\\" + fileName, updateFilePath);
+                File.Move(LocalPath("Update\\Files\\" + fileName), LocalPath(updateFilePath));
             }
             else
             {
@@ -679,10 +679,19 @@ namespace ZalleVex
             }
         }
 
+        /// <summary>
+        /// A relative path with backslashes as this system's separators: Mono maps backslashes in
+        /// absolute paths only.
+        /// </summary>
+        private static string LocalPath(string path)
+        {
+            return path.Replace('\\', Path.DirectorySeparatorChar);
+        }
+
         private static bool IsInsideFolder(string baseFolder, string candidate)
         {
-            string basePath = Path.GetFullPath(baseFolder).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            string fullPath = Path.GetFullPath(candidate);
+            string basePath = Path.GetFullPath(LocalPath(baseFolder)).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string fullPath = Path.GetFullPath(LocalPath(candidate));
             return fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }
         #endregion

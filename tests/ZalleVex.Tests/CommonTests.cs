@@ -1,4 +1,10 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -28,25 +34,62 @@ namespace ZalleVex.Tests
         }
 
         [Fact]
-        public void SetConfig_IsReadBackByANewCommon_AndClearConfigTurnsItOff()
+        public void SetConfig_SendsANewCommonsRequestsThroughTheProxy_AndClearConfigStopsIt()
         {
             string note = Path.Combine(Application.StartupPath, "Note");
-            try
+            TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
+            proxy.Start();
+            List<string> asked = new List<string>();
+            Thread thread = new Thread(() =>
             {
-                new Common("http://127.0.0.1:1/", "001", 1).SetConfig("127.0.0.1", "3128", "proxyuser", "secret", "");
-                Assert.DoesNotContain("proxyuser", File.ReadAllText(note));
-                Common next = new Common("http://127.0.0.1:1/", "001", 1);
-                Assert.True(next.g_HttpAgentFlag);
-                Assert.Equal("3128", next.g_HttpAgentPort);
-                Assert.Equal("proxyuser", next.g_HttpAgentUserCode);
-                Assert.Equal("secret", next.g_HttpAgentPassword);
+                // A proxy that records the request line and answers it itself.
+                try { Serve(proxy, asked); } catch (SocketException) { }
+            }) { IsBackground = true };
+            thread.Start();
+            using (ServerFixture server = new ServerFixture())
+            {
+                try
+                {
+                    string port = ((IPEndPoint)proxy.LocalEndpoint).Port.ToString();
+                    server.Client().SetConfig("127.0.0.1", port, "proxyuser", "secret", "");
+                    Assert.DoesNotContain("proxyuser", File.ReadAllText(note));
+                    Common next = server.Client();
+                    Assert.Equal("proxyuser", next.g_HttpAgentUserCode);
+                    // The proxy is bypassed for this machine's addresses, so the request names a host; only the proxy answers it.
+                    Assert.Equal("via proxy!", Read(next, "http://service.zallevex.test/AlertPublic.aspx?u=client"));
+                    thread.Join();
+                    Assert.Equal("GET http://service.zallevex.test/AlertPublic.aspx?u=client HTTP/1.0", asked.Single());
 
-                next.ClearConfig();
-                Assert.False(new Common("http://127.0.0.1:1/", "001", 1).g_HttpAgentFlag);
+                    next.ClearConfig();
+                    Common direct = server.Client();
+                    Assert.False(direct.g_HttpAgentFlag);
+                    Assert.Equal("欢迎使用 ZalleVex 英语听写！", Read(direct, server.Url + "AlertPublic.aspx?u=client"));
+                    Assert.Single(asked);
+                }
+                finally
+                {
+                    proxy.Stop();
+                    File.Delete(note);
+                }
             }
-            finally
+        }
+
+        private static void Serve(TcpListener proxy, List<string> asked)
+        {
+            using (TcpClient client = proxy.AcceptTcpClient())
+            using (NetworkStream stream = client.GetStream())
             {
-                File.Delete(note);
+                asked.Add(new StreamReader(stream).ReadLine());
+                byte[] reply = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: 10\r\n\r\nvia proxy!");
+                stream.Write(reply, 0, reply.Length);
+            }
+        }
+
+        private static string Read(Common common, string url)
+        {
+            using (WebResponse response = common.CreateWebRequestWithProxy(url).GetResponse())
+            {
+                return new StreamReader(response.GetResponseStream(), Encoding.UTF8).ReadToEnd();
             }
         }
     }
