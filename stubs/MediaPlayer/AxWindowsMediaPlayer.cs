@@ -46,13 +46,13 @@ namespace AxMicrosoft.MediaPlayer.Interop
         public AxWindowsMediaPlayer()
         {
             settings = new Settings();
-            Ctlcontrols = new Controls(this);
+            Ctlcontrols = new PlayerControls(this);
             m_Timer.Tick += delegate { Ctlcontrols.currentPosition = Duration(m_Url); SetState(WMPPlayState.wmppsStopped); };
         }
 
         public AxHost.State OcxState { get; set; }
         public Settings settings { get; private set; }
-        public Controls Ctlcontrols { get; private set; }
+        public PlayerControls Ctlcontrols { get; private set; }
         public WMPPlayState playState { get { return m_State; } }
 
         public string URL
@@ -110,10 +110,10 @@ namespace AxMicrosoft.MediaPlayer.Interop
             public int volume { get; set; }
         }
 
-        public class Controls
+        public class PlayerControls
         {
             private readonly AxWindowsMediaPlayer m_Player;
-            internal Controls(AxWindowsMediaPlayer player) { m_Player = player; }
+            internal PlayerControls(AxWindowsMediaPlayer player) { m_Player = player; }
             public double currentPosition { get; set; }
 
             public void play()

@@ -6,14 +6,12 @@ using Xunit;
 
 namespace ZalleVex.Tests
 {
-    public class AccountTests : IDisposable
+    public class AccountTests : ServiceTest
     {
-        private readonly ServerFixture m_Server = new ServerFixture();
-
-        public void Dispose()
+        public override void Dispose()
         {
             ZalleVexServer.Service.SetPaidForTest(false);
-            m_Server.Dispose();
+            base.Dispose();
         }
 
         private static void Fill(Rechange form)

@@ -6,15 +6,8 @@ using Xunit;
 
 namespace ZalleVex.Tests
 {
-    public class ChatTests : IDisposable
+    public class ChatTests : ServiceTest
     {
-        private readonly ServerFixture m_Server = new ServerFixture();
-
-        public void Dispose()
-        {
-            m_Server.Dispose();
-        }
-
         [Fact]
         public void AWaitingMessageReachesTheTranscript_AndASentOneIsStored()
         {

@@ -7,15 +7,8 @@ using Xunit;
 
 namespace ZalleVex.Tests
 {
-    public class CorrectionTests : IDisposable
+    public class CorrectionTests : ServiceTest
     {
-        private readonly ServerFixture m_Server = new ServerFixture();
-
-        public void Dispose()
-        {
-            m_Server.Dispose();
-        }
-
         /// <summary>The study window after a wrong answer to sentence 102.</summary>
         private static Listen AfterAWrongAnswer(Common common, string answer)
         {

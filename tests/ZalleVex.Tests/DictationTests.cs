@@ -6,15 +6,8 @@ using Xunit;
 
 namespace ZalleVex.Tests
 {
-    public class DictationTests : IDisposable
+    public class DictationTests : ServiceTest
     {
-        private readonly ServerFixture m_Server = new ServerFixture();
-
-        public void Dispose()
-        {
-            m_Server.Dispose();
-        }
-
         private static void Answer(Listen listen, string text)
         {
             Harness.Get<RichTextBox>(listen, "textBox_Sentence").Text = text;

@@ -22,6 +22,18 @@ namespace ZalleVex.Tests
         private static readonly BlockingCollection<Action> s_Queue = new BlockingCollection<Action>();
         private static readonly Dictionary<Type, Action<Form>> s_Answers = new Dictionary<Type, Action<Form>>();
         private static readonly HashSet<Form> s_Answered = new HashSet<Form>();
+        private static readonly List<Form> s_Dialogs = new List<Form>();
+
+        /// <summary>
+        /// Disposes the windows that are open and the dialogs that were shown (ShowDialog leaves them
+        /// undisposed, and Mono's finalizer fails on a form that had an owner).
+        /// </summary>
+        public static void CloseAll()
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().Concat(s_Dialogs).ToList()) form.Dispose();
+            s_Dialogs.Clear();
+            s_Answered.Clear();
+        }
 
         /// <summary>The text of every message box shown, in order.</summary>
         public static readonly List<string> Messages = new List<string>();
@@ -84,6 +96,7 @@ namespace ZalleVex.Tests
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
                 if (!form.Visible || s_Answered.Contains(form)) continue;
+                if (form.Modal) s_Dialogs.Add(form);
                 if (form.GetType().Name == "MessageBoxForm")
                 {
                     s_Answered.Add(form);
@@ -156,6 +169,17 @@ namespace ZalleVex.Tests
         }
     }
 
+    /// <summary>A test with a service stand-in of its own.</summary>
+    public abstract class ServiceTest : IDisposable
+    {
+        protected readonly ServerFixture m_Server = new ServerFixture();
+
+        public virtual void Dispose()
+        {
+            m_Server.Dispose();
+        }
+    }
+
     /// <summary>A web service stand-in with fresh seed data, on a free port, and a client of user 001.</summary>
     public class ServerFixture : IDisposable
     {
@@ -193,7 +217,7 @@ namespace ZalleVex.Tests
         {
             Harness.OnUi(() =>
             {
-                foreach (Form form in Application.OpenForms.Cast<Form>().ToList()) form.Dispose();
+                Harness.CloseAll();
                 Harness.Pump(() => Service.IsQuiet(TimeSpan.FromSeconds(1)));
             });
         }

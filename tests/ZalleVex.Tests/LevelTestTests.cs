@@ -5,15 +5,8 @@ using Xunit;
 
 namespace ZalleVex.Tests
 {
-    public class LevelTestTests : IDisposable
+    public class LevelTestTests : ServiceTest
     {
-        private readonly ServerFixture m_Server = new ServerFixture();
-
-        public void Dispose()
-        {
-            m_Server.Dispose();
-        }
-
         /// <summary>The test window as the level-test picture opens it, for user 001 at the given level.</summary>
         private Test Open(int degree)
         {

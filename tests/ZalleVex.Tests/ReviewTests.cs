@@ -6,15 +6,8 @@ using Xunit;
 
 namespace ZalleVex.Tests
 {
-    public class ReviewTests : IDisposable
+    public class ReviewTests : ServiceTest
     {
-        private readonly ServerFixture m_Server = new ServerFixture();
-
-        public void Dispose()
-        {
-            m_Server.Dispose();
-        }
-
         /// <summary>Review tasks of user 001 due now, one for each sentence.</summary>
         private void Due(params int[] sentences)
         {

@@ -6,9 +6,8 @@ using Xunit;
 
 namespace ZalleVex.Tests
 {
-    public class UpdateTests : IDisposable
+    public class UpdateTests : ServiceTest
     {
-        private readonly ServerFixture m_Server = new ServerFixture();
         private readonly string m_Version = Path.Combine(Application.StartupPath, "Update", "Update.xml");
         private readonly string m_Original;
 
@@ -18,12 +17,12 @@ namespace ZalleVex.Tests
             File.Delete("Readme.txt");
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             File.WriteAllText(m_Version, m_Original);
             File.Delete("Readme.txt");
             if (Directory.Exists("TempFile")) Directory.Delete("TempFile", true);
-            m_Server.Dispose();
+            base.Dispose();
         }
 
         private void CheckForUpdate()
