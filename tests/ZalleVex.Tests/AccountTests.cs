@@ -14,12 +14,6 @@ namespace ZalleVex.Tests
             base.Dispose();
         }
 
-        private static void Fill(Rechange form)
-        {
-            Harness.Get<TextBox>(form, "textBox_CardNo").Text = "CARD-001";
-            Harness.Get<TextBox>(form, "textBox_CardPassword").Text = "8888";
-        }
-
         [Fact]
         public void ExpiredAccount_OpensTheAlertWithoutClose_AndAnUnpaidRechargeLeavesItOpen()
         {
@@ -37,7 +31,7 @@ namespace ZalleVex.Tests
                 }));
                 Harness.Answer<Rechange>(form => Harness.Later(form, () =>
                 {
-                    Fill(form);
+                    Harness.FillCard(form);
                     Harness.Call(form, "button_OK_Click", null, EventArgs.Empty);
                     openAfterUnpaid = !form.IsDisposed && form.Visible && !alert.IsDisposed;
                     // Paid now (the test's own call), the same card goes through and ends the alert.

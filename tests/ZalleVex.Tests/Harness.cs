@@ -122,10 +122,15 @@ namespace ZalleVex.Tests
             Answer<AlertRecharge>(alert => Later(alert, () => Call(alert, "button_Recharge_Click", null, EventArgs.Empty)));
             Answer<Rechange>(form => Later(form, () =>
             {
-                Get<TextBox>(form, "textBox_CardNo").Text = "CARD-001";
-                Get<TextBox>(form, "textBox_CardPassword").Text = "8888";
+                FillCard(form);
                 Call(form, "button_OK_Click", null, EventArgs.Empty);
             }));
+        }
+
+        public static void FillCard(Rechange form)
+        {
+            Get<TextBox>(form, "textBox_CardNo").Text = "CARD-001";
+            Get<TextBox>(form, "textBox_CardPassword").Text = "8888";
         }
 
         /// <summary>Runs the action on the form's thread once the current event has returned.</summary>
