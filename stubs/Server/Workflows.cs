@@ -232,9 +232,6 @@ namespace ZalleVexServer
             DataRow user = User(userId);
             decimal hours = user["TOTALE_STUDY_TIME"] is DBNull ? 0 : (decimal)user["TOTALE_STUDY_TIME"];
             user["TOTALE_STUDY_TIME"] = Math.Round(hours + decimal.Parse(Value(p, "USED_TIME") ?? "0") / 3600, 2);
-            DataRow[] judged = Table("T_DICTATE_ARTICLE_HIS").Select("USER_ID = " + userId + " and T_CURRENT_TASK_ID = " + taskId);
-            int sentences = Table("T_SENTENCE").Select("T_ARTICLE_ID = " + articleId).Length;
-            int right = judged.Count(r => (int)r["RIGHT_FLAG"] == 1);
             if (Table("T_TEST_ARTICLE_LIST").Rows.Find(articleId) != null)
             {
                 Place(user, articleId, userId);
@@ -242,6 +239,8 @@ namespace ZalleVexServer
                 return "0";
             }
             Data.AcceptChanges();
+            int sentences = Table("T_SENTENCE").Select("T_ARTICLE_ID = " + articleId).Length;
+            int right = Table("T_DICTATE_ARTICLE_HIS").Select("USER_ID = " + userId + " and T_CURRENT_TASK_ID = " + taskId + " and RIGHT_FLAG = 1").Length;
             // Every sentence right at the first try offers harder material (3); fewer than half right offers easier (4).
             if (sentences > 0 && right == sentences)
             {
