@@ -1586,7 +1586,7 @@ namespace ZalleVex {
       try {
         Process OpenHelp = new Process();
         OpenHelp.StartInfo.FileName = "hh.exe";
-        OpenHelp.StartInfo.Arguments = Application.StartupPath + "\\ZalleVex.chm";
+        OpenHelp.StartInfo.Arguments = Path.Combine(Application.StartupPath, "ZalleVex.chm");
         OpenHelp.Start();
       }
       catch (Exception ex) {

@@ -73,5 +73,17 @@ namespace ZalleVex.Tests
             Assert.Equal("iexplore.exe " + m_Server.Url + "bbs/Default.aspx?g=posts&t=1", shown[1]);
             Assert.Contains("Then I walk in the park.", new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }.DownloadString(m_Server.Url + "bbs/Default.aspx?g=posts&t=1"));
         }
+
+        [Fact]
+        public void TheQuickStartPicture_OpensTheHelpFileInTheProgramsFolder()
+        {
+            Common common = m_Server.Client();
+            File.Delete("shown.log");
+            Harness.OnUi(() => Harness.Call(new Listen(common, new Model()), "pictureBox_QuickStart_Click", null, EventArgs.Empty));
+            Harness.Pump(() => File.Exists("shown.log"));
+            string help = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ZalleVex.chm");
+            Assert.Equal("hh.exe " + help, File.ReadAllLines("shown.log").Single());
+            Assert.Equal("ITSF", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(help), 0, 4));
+        }
     }
 }
