@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -121,6 +122,50 @@ namespace ZalleVex.Tests
                 Harness.Pump(() => Harness.Get<string>(next, "m_T_ARTICLE_ID") == "5");
             });
             Assert.Equal(7, m_Server.Table("USER_INFO").Rows.Find(1)["CURRENT_DEGREE"]);
+        }
+
+        [Fact]
+        public void ANewLearnerGetsThePlacementArticleForItsWeight_AndSubmittingItPlacesTheLearner()
+        {
+            Common common = m_Server.Client("003", 3);
+            Harness.OnUi(() =>
+            {
+                Harness.RechargeWhenAlerted();
+                Listen listen = Harness.Open<Listen>(new Model(), "Dictate", common);
+                // WEIGHT_DEGREE 4 lies between LOWEST_DEGREE 2 and HEIGHTEST_DEGREE 6 of placement article 101.
+                Harness.Pump(() => Harness.Get<string>(listen, "m_T_SENTENCE_ID") == "10101");
+                Assert.Equal("当前短篇标题：Placement: My Family", Harness.Get<Label>(listen, "label_Title").Text);
+                Harness.MessageAnswer = DialogResult.No;
+                foreach (string sentence in new[] { "There are four people in my family.", "My father is a doctor.", "My mother teaches English at a school.", "My sister and I are students." })
+                {
+                    Answer(listen, sentence);
+                }
+                Harness.MessageAnswer = DialogResult.Yes;
+                Harness.Pump(() => m_Server.Table("T_DICTATE_ARTICLE_HIS").Rows.Count == 4);
+                Harness.Call(listen, "button_SubmitArticle_Click", null, EventArgs.Empty);
+                Harness.Pump(() => Application.OpenForms.OfType<Review>().Any());
+            });
+            Assert.Equal(2, m_Server.Table("T_CURRENT_TASK").Select("T_ARTICLE_ID = 101").Single()["FINISHED_FLAG"]);
+            DataRow learner = m_Server.Table("USER_INFO").Rows.Find(3);
+            Assert.Equal(1, learner["TEST_GRADE"]);
+            Assert.NotEqual(DBNull.Value, learner["CURRENT_DEGREE"]);
+        }
+
+        [Fact]
+        public void TheQuitPicture_DeletesTheCachedSentences_AndHidesTheWindow()
+        {
+            Common common = m_Server.Client();
+            string cushion = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cushion");
+            Harness.OnUi(() =>
+            {
+                Harness.RechargeWhenAlerted();
+                Listen listen = Harness.Open<Listen>(new Model(), "Dictate", common);
+                Harness.Pump(() => Harness.Get<string>(listen, "m_T_SENTENCE_ID") == "101");
+                Assert.NotEmpty(Directory.GetFiles(cushion));
+                Harness.Call(listen, "pictureBox_Quit_Click", null, EventArgs.Empty);
+                Assert.False(listen.Visible);
+            });
+            Assert.False(Directory.Exists(cushion));
         }
     }
 }
