@@ -209,9 +209,13 @@ namespace ZalleVex.Tests
             return new Common(Url, userCode, userId) { g_Password = "123456" };
         }
 
+        /// <summary>A copy of the service's table, taken while no request changes it.</summary>
         public System.Data.DataTable Table(string name)
         {
-            return Service.Data.Tables[name].Copy();
+            lock (Service.Data)
+            {
+                return Service.Data.Tables[name].Copy();
+            }
         }
 
         /// <summary>
