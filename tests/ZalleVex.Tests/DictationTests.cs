@@ -15,6 +15,23 @@ namespace ZalleVex.Tests
             Harness.Call(listen, "button_SubmitSentence_Click", null, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Answers every sentence, then submits the article with the button once the service has judged
+        /// every answer, and waits for the review window.
+        /// </summary>
+        private void AnswerAllAndSubmit(Listen listen, params string[] sentences)
+        {
+            Harness.MessageAnswer = DialogResult.No;
+            foreach (string sentence in sentences)
+            {
+                Answer(listen, sentence);
+            }
+            Harness.MessageAnswer = DialogResult.Yes;
+            Harness.Pump(() => m_Server.Table("T_DICTATE_ARTICLE_HIS").Rows.Count == sentences.Length);
+            Harness.Call(listen, "button_SubmitArticle_Click", null, EventArgs.Empty);
+            Harness.Pump(() => Application.OpenForms.OfType<Review>().Any());
+        }
+
         [Fact]
         public void ALearnerAnswersAnArticleWithOneWrongAnswerAndSubmitsIt()
         {
@@ -85,16 +102,7 @@ namespace ZalleVex.Tests
                 }));
                 Listen listen = Harness.Open<Listen>(new Model(), "Dictate", common);
                 Harness.Pump(() => Harness.Get<string>(listen, "m_T_SENTENCE_ID") == "101");
-                // The article is submitted with the button once the service has judged every answer.
-                Harness.MessageAnswer = DialogResult.No;
-                foreach (string sentence in new[] { "I get up at six every day.", "Then I walk in the park.", "The air is fresh and cool.", "I am happy in the morning." })
-                {
-                    Answer(listen, sentence);
-                }
-                Harness.MessageAnswer = DialogResult.Yes;
-                Harness.Pump(() => m_Server.Table("T_DICTATE_ARTICLE_HIS").Rows.Count == 4);
-                Harness.Call(listen, "button_SubmitArticle_Click", null, EventArgs.Empty);
-                Harness.Pump(() => Application.OpenForms.OfType<Review>().Any());
+                AnswerAllAndSubmit(listen, "I get up at six every day.", "Then I walk in the park.", "The air is fresh and cool.", "I am happy in the morning.");
                 Assert.Equal("harder", flagShown);
             });
             Assert.Equal(4, m_Server.Table("USER_INFO").Rows.Find(1)["CURRENT_DEGREE"]);
@@ -135,15 +143,7 @@ namespace ZalleVex.Tests
                 // WEIGHT_DEGREE 4 lies between LOWEST_DEGREE 2 and HEIGHTEST_DEGREE 6 of placement article 101.
                 Harness.Pump(() => Harness.Get<string>(listen, "m_T_SENTENCE_ID") == "10101");
                 Assert.Equal("当前短篇标题：Placement: My Family", Harness.Get<Label>(listen, "label_Title").Text);
-                Harness.MessageAnswer = DialogResult.No;
-                foreach (string sentence in new[] { "There are four people in my family.", "My father is a doctor.", "My mother teaches English at a school.", "My sister and I are students." })
-                {
-                    Answer(listen, sentence);
-                }
-                Harness.MessageAnswer = DialogResult.Yes;
-                Harness.Pump(() => m_Server.Table("T_DICTATE_ARTICLE_HIS").Rows.Count == 4);
-                Harness.Call(listen, "button_SubmitArticle_Click", null, EventArgs.Empty);
-                Harness.Pump(() => Application.OpenForms.OfType<Review>().Any());
+                AnswerAllAndSubmit(listen, "There are four people in my family.", "My father is a doctor.", "My mother teaches English at a school.", "My sister and I are students.");
             });
             Assert.Equal(2, m_Server.Table("T_CURRENT_TASK").Select("T_ARTICLE_ID = 101").Single()["FINISHED_FLAG"]);
             DataRow learner = m_Server.Table("USER_INFO").Rows.Find(3);
