@@ -75,7 +75,7 @@ namespace ZalleVexServer
                     return SubmitArticle(p, now);
                 case "TestDegree":
                     {
-                        Place(User(IntValue(p, "USER_INFO_ID")), IntValue(p, "T_ARTICLE_ID"), IntValue(p, "USER_INFO_ID"));
+                        Place(IntValue(p, "USER_INFO_ID"), IntValue(p, "T_ARTICLE_ID"));
                         Data.AcceptChanges();
                         return "1";
                     }
@@ -234,7 +234,7 @@ namespace ZalleVexServer
             user["TOTALE_STUDY_TIME"] = Math.Round(hours + decimal.Parse(Value(p, "USED_TIME") ?? "0") / 3600, 2);
             if (Table("T_TEST_ARTICLE_LIST").Rows.Find(articleId) != null)
             {
-                Place(user, articleId, userId);
+                Place(userId, articleId);
                 Data.AcceptChanges();
                 return "0";
             }
@@ -253,8 +253,9 @@ namespace ZalleVexServer
         /// Placement after a test article: the learner starts at the level the article was chosen for (WEIGHT_DEGREE),
         /// one lower when fewer than half of its sentences were right at the first try.
         /// </summary>
-        private void Place(DataRow user, int articleId, int userId)
+        private void Place(int userId, int articleId)
         {
+            DataRow user = User(userId);
             int sentences = Table("T_SENTENCE").Select("T_ARTICLE_ID = " + articleId).Length;
             int right = Table("T_DICTATE_ARTICLE_HIS").Select("USER_ID = " + userId + " and T_ARTICLE_ID = " + articleId + " and RIGHT_FLAG = 1").Length;
             int degree = user["WEIGHT_DEGREE"] is DBNull ? 3 : (int)user["WEIGHT_DEGREE"];
