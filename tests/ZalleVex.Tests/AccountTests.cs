@@ -52,8 +52,7 @@ namespace ZalleVex.Tests
             Common common = m_Server.Client();
             Harness.OnUi(() =>
             {
-                Harness.RechargeWhenAlerted();
-                Listen listen = Harness.Open<Listen>(new Model(), "Dictate", common);
+                Listen listen = Harness.OpenStudyWindow(common);
                 DateTime before = (DateTime)m_Server.Table("T_TEST4").Rows.Find(1)["VER2"];
                 Harness.Call(listen, "ChargeCard_Click", null, EventArgs.Empty);
                 DateTime after = (DateTime)m_Server.Table("T_TEST4").Rows.Find(1)["VER2"];

@@ -38,8 +38,7 @@ namespace ZalleVex.Tests
             Common common = m_Server.Client();
             Harness.OnUi(() =>
             {
-                Harness.RechargeWhenAlerted();
-                Listen listen = Harness.Open<Listen>(new Model(), "Dictate", common);
+                Listen listen = Harness.OpenStudyWindow(common);
                 // The alert at the start has delivered the seed message; customer service writes again.
                 lock (m_Server.Service.Data)
                 {

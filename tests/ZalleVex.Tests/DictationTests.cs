@@ -36,11 +36,9 @@ namespace ZalleVex.Tests
         public void ALearnerAnswersAnArticleWithOneWrongAnswerAndSubmitsIt()
         {
             Common common = m_Server.Client();
-            Model model = new Model();
             Harness.OnUi(() =>
             {
-                Harness.RechargeWhenAlerted();
-                Listen listen = Harness.Open<Listen>(model, "Dictate", common);
+                Listen listen = Harness.OpenStudyWindow(common);
                 // The first sentence of the level's first article is downloaded and plays.
                 Harness.Pump(() => Harness.Get<string>(listen, "m_T_SENTENCE_ID") == "101");
                 Harness.Pump(() => Harness.Get<AxMicrosoft.MediaPlayer.Interop.AxWindowsMediaPlayer>(listen, "Player").playState
@@ -93,14 +91,13 @@ namespace ZalleVex.Tests
             Common common = m_Server.Client();
             Harness.OnUi(() =>
             {
-                Harness.RechargeWhenAlerted();
                 string flagShown = null;
                 Harness.Answer<SelectDifficulty>(form => Harness.Later(form, () =>
                 {
                     flagShown = Harness.Get<Button>(form, "button_Difficult").Visible ? "all" : "harder";
                     Harness.Call(form, "button_Easy_Click", null, EventArgs.Empty);
                 }));
-                Listen listen = Harness.Open<Listen>(new Model(), "Dictate", common);
+                Listen listen = Harness.OpenStudyWindow(common);
                 Harness.Pump(() => Harness.Get<string>(listen, "m_T_SENTENCE_ID") == "101");
                 AnswerAllAndSubmit(listen, "I get up at six every day.", "Then I walk in the park.", "The air is fresh and cool.", "I am happy in the morning.");
                 Assert.Equal("harder", flagShown);
@@ -116,14 +113,13 @@ namespace ZalleVex.Tests
             Common common = m_Server.Client();
             Harness.OnUi(() =>
             {
-                Harness.RechargeWhenAlerted();
                 bool fitOffered = true;
                 Harness.Answer<SelectDifficulty>(form => Harness.Later(form, () =>
                 {
                     fitOffered = Harness.Get<Button>(form, "button_Fit").Visible;
                     Harness.Call(form, "button_Easy_Click", null, EventArgs.Empty);
                 }));
-                Harness.Open<Listen>(new Model(), "Dictate", common);
+                Harness.OpenStudyWindow(common);
                 Assert.Contains("您好！当前级别的内容已经学完，请选择更简单或者更难的短篇进行学习！", Harness.Messages);
                 Assert.False(fitOffered);
                 Listen next = Application.OpenForms.OfType<Listen>().Last(form => !form.IsDisposed);
@@ -138,8 +134,7 @@ namespace ZalleVex.Tests
             Common common = m_Server.Client("003", 3);
             Harness.OnUi(() =>
             {
-                Harness.RechargeWhenAlerted();
-                Listen listen = Harness.Open<Listen>(new Model(), "Dictate", common);
+                Listen listen = Harness.OpenStudyWindow(common);
                 // WEIGHT_DEGREE 4 lies between LOWEST_DEGREE 2 and HEIGHTEST_DEGREE 6 of placement article 101.
                 Harness.Pump(() => Harness.Get<string>(listen, "m_T_SENTENCE_ID") == "10101");
                 Assert.Equal("当前短篇标题：Placement: My Family", Harness.Get<Label>(listen, "label_Title").Text);
@@ -158,8 +153,7 @@ namespace ZalleVex.Tests
             string cushion = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cushion");
             Harness.OnUi(() =>
             {
-                Harness.RechargeWhenAlerted();
-                Listen listen = Harness.Open<Listen>(new Model(), "Dictate", common);
+                Listen listen = Harness.OpenStudyWindow(common);
                 Harness.Pump(() => Harness.Get<string>(listen, "m_T_SENTENCE_ID") == "101");
                 Assert.NotEmpty(Directory.GetFiles(cushion));
                 Harness.Call(listen, "pictureBox_Quit_Click", null, EventArgs.Empty);

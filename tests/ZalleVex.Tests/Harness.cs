@@ -127,6 +127,13 @@ namespace ZalleVex.Tests
             }));
         }
 
+        /// <summary>Opens the study window through Model, as the program does, behind the account check.</summary>
+        public static Listen OpenStudyWindow(Common common)
+        {
+            RechargeWhenAlerted();
+            return Open<Listen>(new Model(), "Dictate", common);
+        }
+
         public static void FillCard(Rechange form)
         {
             Get<TextBox>(form, "textBox_CardNo").Text = "CARD-001";
