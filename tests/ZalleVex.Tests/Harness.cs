@@ -26,13 +26,32 @@ namespace ZalleVex.Tests
 
         /// <summary>
         /// Disposes the windows that are open and the dialogs that were shown (ShowDialog leaves them
-        /// undisposed, and Mono's finalizer fails on a form that had an owner).
+        /// undisposed, and Mono's finalizer fails on a form that had an owner). The windows first stop
+        /// hearing from their downloads and requests, and the calls already on their way run while the
+        /// windows are still open: such a call runs even on a disposed window, and a level-test window
+        /// would then play its sentences and open SelectDifficulty with ShowDialog, which nothing answers.
         /// </summary>
         public static void CloseAll()
         {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToList()) Detach(form);
+            Application.DoEvents();
             foreach (Form form in Application.OpenForms.Cast<Form>().Concat(s_Dialogs).ToList()) form.Dispose();
             s_Dialogs.Clear();
             s_Answered.Clear();
+        }
+
+        /// <summary>Clears the handlers that the window's downloads and service requests call back.</summary>
+        private static void Detach(Form form)
+        {
+            BindingFlags fields = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+            foreach (object held in form.GetType().GetFields(fields).Select(field => field.GetValue(form)))
+            {
+                if (!(held is TaskManage || (held != null && held.GetType().Name == "ThreadRequestService"))) continue;
+                foreach (FieldInfo handler in held.GetType().GetFields(fields).Where(field => typeof(Delegate).IsAssignableFrom(field.FieldType)))
+                {
+                    handler.SetValue(held, null);
+                }
+            }
         }
 
         /// <summary>The text of every message box shown, in order.</summary>
