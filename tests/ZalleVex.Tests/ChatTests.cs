@@ -48,6 +48,11 @@ namespace ZalleVex.Tests
                 LinkLabel link = Harness.Get<LinkLabel>(listen, "linkLabel_Service");
                 Harness.Pump(() => link.Text == "在线客服：您有1条新的短消息！");
                 Assert.True(Harness.Get<PictureBox>(listen, "pictureBox_MessageFlash").Visible);
+                // The pop-up shown with ShowWindow lists the waiting message.
+                MessageWindow popup = Application.OpenForms.OfType<MessageWindow>().Single();
+                Assert.True(popup.Visible);
+                RichTextBox box = Harness.Get<RichTextBox>(popup, "richTextBox_Message");
+                Harness.Pump(() => box.Text.Contains("Your card arrived."));
             });
         }
     }
