@@ -53,8 +53,17 @@ namespace ZalleVex.Tests
                 Assert.Equal("102", Harness.Get<string>(listen, "m_T_SENTENCE_ID"));
                 Answer(listen, "Then I walk in the park");
                 Answer(listen, "The air is fresh and cool");
-                Answer(listen, "I am happy in the morning");
-                // The article is submitted (the message box is answered Yes) and the review window opens.
+                // The article is submitted (the message box is answered Yes) and the review window opens. The
+                // answers are judged asynchronously, so Yes waits until all four are judged, as a learner's would.
+                Harness.MessageAnswerWhen = () => m_Server.Table("T_DICTATE_ARTICLE_HIS").Rows.Count == 4;
+                try
+                {
+                    Answer(listen, "I am happy in the morning");
+                }
+                finally
+                {
+                    Harness.MessageAnswerWhen = () => true;
+                }
                 Harness.Pump(() => Application.OpenForms.OfType<Review>().Any());
                 Harness.Pump(() => m_Server.Table("T_DICTATE_ARTICLE_HIS").Rows.Count == 4 && m_Server.Table("T_REVIEW_TASK").Rows.Count == 1);
             });

@@ -60,6 +60,9 @@ namespace ZalleVex.Tests
         /// <summary>How message boxes are answered.</summary>
         public static DialogResult MessageAnswer = DialogResult.Yes;
 
+        /// <summary>Message boxes are answered once this holds, as a learner takes a moment to answer.</summary>
+        public static Func<bool> MessageAnswerWhen = () => true;
+
         static Harness()
         {
             Thread ui = new Thread(() =>
@@ -115,6 +118,7 @@ namespace ZalleVex.Tests
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
                 if (!form.Visible || s_Answered.Contains(form)) continue;
+                if (form.GetType().Name == "MessageBoxForm" && !MessageAnswerWhen()) continue;
                 if (form.Modal) s_Dialogs.Add(form);
                 if (form.GetType().Name == "MessageBoxForm")
                 {
