@@ -65,7 +65,7 @@ namespace ZalleVex.Tests
                     Harness.MessageAnswerWhen = () => true;
                 }
                 Harness.Pump(() => Application.OpenForms.OfType<Review>().Any());
-                Harness.Pump(() => m_Server.Table("T_DICTATE_ARTICLE_HIS").Rows.Count == 4 && m_Server.Table("T_REVIEW_TASK").Rows.Count == 1);
+                Harness.Pump(() => m_Server.Table("T_REVIEW_TASK").Rows.Count == 1);
             });
 
             DataTable judged = m_Server.Table("T_DICTATE_ARTICLE_HIS");

@@ -118,9 +118,10 @@ namespace ZalleVex.Tests
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
                 if (!form.Visible || s_Answered.Contains(form)) continue;
-                if (form.GetType().Name == "MessageBoxForm" && !MessageAnswerWhen()) continue;
+                bool messageBox = form.GetType().Name == "MessageBoxForm";
+                if (messageBox && !MessageAnswerWhen()) continue;
                 if (form.Modal) s_Dialogs.Add(form);
-                if (form.GetType().Name == "MessageBoxForm")
+                if (messageBox)
                 {
                     s_Answered.Add(form);
                     FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
