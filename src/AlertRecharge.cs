@@ -364,14 +364,13 @@ namespace ZalleVex
                                 // once per batch rather than once per message.
                                 PlaySound("Message.wav", 0, 0);
                             }
-                            // Iterates from the last child down because RemoveChild shrinks
-                            // ChildNodes; a forward loop would skip every other node. Messages are
-                            // therefore added to the transcript in reverse document order.
+                            // Runs once per child, each time taking the first child and removing
+                            // it, so messages are added to the transcript in document order.
                             for (int i = m_Common.g_MessageDoc.DocumentElement.ChildNodes.Count - 1; i >= 0; i--)
                             {
-                                m_Message += string.Format("在线客服 ({0})\r\n", m_Common.g_MessageDoc.DocumentElement.ChildNodes[i].Attributes["TIME"].Value);
-                                m_Message += string.Format("{0}\r\n\r\n", m_Common.g_MessageDoc.DocumentElement.ChildNodes[i].InnerText);
-                                m_Common.g_MessageDoc.DocumentElement.RemoveChild(m_Common.g_MessageDoc.DocumentElement.ChildNodes[i]);
+                                m_Message += string.Format("在线客服 ({0})\r\n", m_Common.g_MessageDoc.DocumentElement.ChildNodes[0].Attributes["TIME"].Value);
+                                m_Message += string.Format("{0}\r\n\r\n", m_Common.g_MessageDoc.DocumentElement.ChildNodes[0].InnerText);
+                                m_Common.g_MessageDoc.DocumentElement.RemoveChild(m_Common.g_MessageDoc.DocumentElement.ChildNodes[0]);
                             }
                             // The box is rebuilt from m_Message, so every path that appends to
                             // richTextBox_Recode must append the same text to m_Message, or it

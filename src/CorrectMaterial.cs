@@ -431,7 +431,7 @@ namespace ZalleVex
             this.button_Slowly.Name = "button_Slowly";
             this.button_Slowly.Size = new System.Drawing.Size(75, 23);
             this.button_Slowly.TabIndex = 53;
-            this.button_Slowly.Text = "慢  速";
+            this.button_Slowly.Text = "慢速";
             this.button_Slowly.UseVisualStyleBackColor = true;
             this.button_Slowly.Click += new System.EventHandler(this.button_Slowly_Click);
             // 
@@ -655,8 +655,8 @@ namespace ZalleVex
 			DataView dataview = dataGrid_Sentence.DataSource as DataView;
 			string T_SENTENCE_ID = dataview[dataGrid_Sentence.CurrentRowIndex]["T_SENTENCE_ID"].ToString();
 
-            // Column values are DBNull when empty. An empty corrected text clears the box, but an
-            // empty original answer leaves the previous text in place.
+            // Column values are DBNull when empty. An empty corrected text or original answer
+            // clears its box.
             if(dataview[dataGrid_Sentence.CurrentRowIndex]["RIGHT_TEXT"].GetType().ToString() != "System.DBNull")
                 this.textBox_Sentence.Text = dataview[dataGrid_Sentence.CurrentRowIndex]["RIGHT_TEXT"].ToString();
             else
@@ -664,6 +664,8 @@ namespace ZalleVex
 
             if(dataview[dataGrid_Sentence.CurrentRowIndex]["TEXT"].GetType().ToString() != "System.DBNull")
                 this.textBox_Result.Text = dataview[dataGrid_Sentence.CurrentRowIndex]["TEXT"].ToString();
+            else
+                this.textBox_Result.Clear();
 
 			this.PlaySentence(T_SENTENCE_ID,dataview[dataGrid_Sentence.CurrentRowIndex]["T_CORRECT_SENTENCE_ID"].ToString() );
 		}
@@ -724,11 +726,11 @@ namespace ZalleVex
 
                 m_BeginTime = DateTime.Now;
                 this.m_PlayTimes = Convert.ToInt32(m_Common.g_dtUserInfo.Rows[0]["REPEAT_TIMES"])-1;
-                // Row 0 is never advanced from here.
-                if(dataGrid_Sentence.CurrentRowIndex != 0)
+                // The last row is never advanced from here.
+                if(dataGrid_Sentence.CurrentRowIndex < ((DataView)dataGrid_Sentence.DataSource).Count-1)
                 {
-                    this.dataGrid_Sentence.UnSelect(dataGrid_Sentence.CurrentRowIndex-1);
-                    dataGrid_Sentence.CurrentRowIndex  = dataGrid_Sentence.CurrentRowIndex;
+                    this.dataGrid_Sentence.UnSelect(dataGrid_Sentence.CurrentRowIndex);
+                    dataGrid_Sentence.CurrentRowIndex  = dataGrid_Sentence.CurrentRowIndex+1;
                     dataGrid_Sentence.Select(dataGrid_Sentence.CurrentRowIndex);
                     DataView dataview = dataGrid_Sentence.DataSource as DataView;
                     string T_SENTENCE_ID = dataview[dataGrid_Sentence.CurrentRowIndex]["T_SENTENCE_ID"].ToString();
@@ -931,11 +933,11 @@ namespace ZalleVex
             try
             {
                 DataTable dt = this.m_Common.GetDataTable("T_SENTENCE" , "T_SENTENCE_ID = " + this.m_T_SENTENCE_ID );
-                // This accepts whatever the table arrived with, so GetChanges below holds only the
-                // edits made in this method.
-                dt.AcceptChanges();
                 if(dt != null && dt.Rows.Count > 0)
                 {
+                    // This accepts whatever the table arrived with, so GetChanges below holds only
+                    // the edits made in this method.
+                    dt.AcceptChanges();
                     dt.Rows[0]["TEXT"] = this.textBox_Sentence.Text.Trim();
 
                     DataTable dt_review = this.m_Common.GetDataTable("T_REVIEW_TASK" , "T_SENTENCE_ID = " + this.m_T_SENTENCE_ID );
@@ -950,6 +952,9 @@ namespace ZalleVex
                     DataRow correct_material_row = m_Common.SelectOneRow(m_Old_correct_material , "T_SENTENCE_ID = " + this.m_T_SENTENCE_ID );
                     if(correct_material_row != null)
                     {
+                        // The grid's own columns and edits are accepted first, so that of this
+                        // table only the flag change below is sent.
+                        m_Old_correct_material.AcceptChanges();
                         // Only rows with flag 0 or 2 are loaded. A correction moves 0 to 1 and 2
                         // to 3, and any other value is left unchanged.
                         if(correct_material_row["CORRECT_FLAG"].ToString() == "0")

@@ -362,6 +362,7 @@ namespace ZalleVex
 
                     // 绘制图片
                     g.DrawImage(image, real);
+                    image.Dispose();
                 }
             }
             catch (Exception exp)

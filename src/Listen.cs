@@ -219,6 +219,8 @@ namespace ZalleVex
 							}
 							dvT_SENTENCE[i].EndEdit();
 
+							// A sentence is still to come: not every sentence is ready.
+							readyFlag = -1;
 							break;
 						}
 
@@ -255,6 +257,7 @@ namespace ZalleVex
 									string strT_SENTENCE_ID1 = dvT_SENTENCE[i]["T_SENTENCE_ID"].ToString();
 									m_TaskManager.StartTask(ref strT_SENTENCE_ID1,m_Common.userCode,m_Common.g_Authentication,false);
 									dvT_SENTENCE[i].EndEdit();
+									readyFlag = -1;
 									break;
 								}
 							}
@@ -263,6 +266,7 @@ namespace ZalleVex
 								string strT_SENTENCE_ID1 = dvT_SENTENCE[i]["T_SENTENCE_ID"].ToString();
 								m_TaskManager.StartTask(ref strT_SENTENCE_ID1,m_Common.userCode,m_Common.g_Authentication,false);
 								dvT_SENTENCE[i].EndEdit();
+								readyFlag = -1;
 								break;
 							}
 
@@ -296,6 +300,10 @@ namespace ZalleVex
 			try
 			{
 				m_Common.AddDebugInfo(1);
+
+				// The window stops hearing from the downloads of the article before.
+				if(m_TaskManager != null)
+					m_TaskManager.StatusChanged -= new TaskManage.StatusEventHandler(this.m_TaskManager_StatusChanged);
 
 				m_TaskManager = new TaskManage(m_Common.g_Url,m_Common.userCode,m_Common.USER_INFO_ID,this.m_Common);
 
@@ -3427,13 +3435,10 @@ namespace ZalleVex
 
 					string sURL = cRequestWebPage.PostToURL(m_Common.g_Url + @"bbs/Default.aspx?g=newlogin&f=24","","","",m_Common.g_Url,strXML);
 
-					string pValue = string.Format("u={0}&p={1}&",m_Common.userCode,m_Common.Md5(m_Common.g_Password));
-						
-					urlPath = sURL.Insert(sURL.IndexOf("?")+1,pValue);
+					// The learner's code and password stay out of the address the browser keeps.
+					urlPath = sURL;
 
 					m_Common.OpenIEWindow(m_Common.g_Url +urlPath); //打开网址
-
-					urlPath = urlPath.Replace(pValue,"");
 				}
 
 				m_Common.ClearParam();

@@ -158,6 +158,7 @@ namespace ZalleVex
             catch(System.Exception e)
             {
                 m_Common.TrackError(e);
+                returnInt = -1;
             }
             return returnInt;
         }
@@ -1118,6 +1119,7 @@ namespace ZalleVex
                 {
                     m_Model.ShowWindow("Dictate", m_Common);
                     this.Dispose();
+                    return;
                 }
                 else if(rowCount == -1)
                 {
@@ -1409,13 +1411,16 @@ namespace ZalleVex
 
                         SelectRemember selectRememberForm = new SelectRemember(m_Common);
                         selectRememberForm.ShowDialog();
+                        selectRememberForm.Dispose();
                         if(m_Common.g_RememberFlag == "Remember")
                         {
                             this.crystalButton_Remember_Click(null,null);
                         }
                         if(m_Common.g_RememberFlag =="NotRemember")
                         {
+                            // The next sentence is loaded (or the window left): the answer just judged is done with.
                             this.crystalButton_NotRemember_Click(null,null);
+                            return;
                         }
                         if(m_Common.g_RememberFlag == "Error")
                         {
@@ -2737,10 +2742,9 @@ namespace ZalleVex
                     string poststr = m_Common.FromXmlDocumentToString(doc);
 
                     string strUrl = r.PostToURL(m_Common.g_Url+"/bbs/Default.aspx?g=newlogin&f=24", "", "", "", m_Common.g_Url, poststr);
-                    string pathOldStr = string.Format("u={0}&p={1}&",m_Common.userCode,m_Common.Md5(m_Common.g_Password));
-                    URL = strUrl.Insert(strUrl.IndexOf("?") + 1,pathOldStr);
+                    // The learner's code and password stay out of the address the browser keeps.
+                    URL = strUrl;
                     m_Common.OpenIEWindow(m_Common.g_Url + URL);
-                    URL = URL.Replace(pathOldStr,"");
                 }
                 m_Common.ClearParam();
                 m_Common.SetParam("T_SENTENCE_ID",m_T_SENTENCE_ID);

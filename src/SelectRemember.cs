@@ -215,6 +215,7 @@ namespace ZalleVex {
 
         private void pictureBox_Error_Click(object sender, System.EventArgs e) {
             try {
+                m_Common.g_SubmitSentenceFlag = false;
                 // The report is sent before the flag is set. If SendMessage throws, the error is
                 // logged, the flag keeps its earlier value and the dialog stays open.
                 this.m_Common.SendMessage("静默消息：★★★★★这个句子的答案是错误的，请尽快改正！！！", m_Common.USER_INFO_ID.ToString(),

@@ -130,8 +130,7 @@ namespace ZalleVex
                 }
                 m_Common.AddDebugInfo(1);
                 bool flag = true;
-                // The loop only ends on a reply other than "-2" or on passing 9. While the request
-                // returns null, it repeats without changing the level.
+                // The loop only ends on a reply other than "-2", on passing 9, or on no reply.
                 while (flag)
                 {
                     //获得这次测验的ID
@@ -164,6 +163,10 @@ namespace ZalleVex
                                 return -1;
                             }
                         }
+                    }
+                    else
+                    {
+                        return -1;
                     }
                 }
                 //按数据库的ORDER_NUMBER排序
@@ -1316,8 +1319,8 @@ namespace ZalleVex
 
         /// <summary>
         /// Handles a "too easy" rating. The first rise uses the starting step (3 in graded mode, 1
-        /// otherwise), and later rises use 2. Any rise that would pass 8 is clamped to 8, and the
-        /// learner is offered that level instead of a new passage.
+        /// otherwise), and later rises use 2. A rise below 8 stops at 8. At 8, the level stays 8 and
+        /// the learner is offered that level instead of a new passage.
         /// </summary>
         private void pictureBox_Easy_Click(object sender, System.EventArgs e)
         {
@@ -1325,11 +1328,10 @@ namespace ZalleVex
             {
                 this.m_Common.AddDebugInfo(1);
                 this.m_PopFlag = false;
-                // Below 8 the level always moves up and a new passage loads. The shown code
-                // applies no cap on this branch, so from 7 with a step of 3 the level becomes 10.
+                // Below 8 the level always moves up, to 8 at most, and a new passage loads.
                 if (this.m_DegreeIndex < 8)
                 {
-                    this.m_DegreeIndex += this.m_Step;
+                    this.m_DegreeIndex = Math.Min(this.m_DegreeIndex + this.m_Step, 8);
                     // After the first rise the step shrinks from 3 to 2, so 3 then 6 becomes 3, 6,
                     // 8 rather than 3, 6, 9.
                     if (this.m_Step == 3)
@@ -1460,9 +1462,6 @@ namespace ZalleVex
             {
                 m_Common.TrackError(ex);
             }
-            // This runs after the try block, so the form also closes after a failed submit or an
-            // exception, not only after success.
-            this.Close();
         }
     }
 }

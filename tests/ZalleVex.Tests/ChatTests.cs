@@ -13,6 +13,11 @@ namespace ZalleVex.Tests
         {
             Common common = m_Server.Client();
             string transcript = null;
+            lock (m_Server.Service.Data)
+            {
+                m_Server.Service.Data.Tables["T_MESSAGE"].Rows.Add(1001, 1, "001", 0, "Then write to us here.", new DateTime(2026, 12, 1, 9, 5, 0), 0);
+                m_Server.Service.Data.AcceptChanges();
+            }
             Harness.OnUi(() =>
             {
                 Harness.Answer<AlertRecharge>(chat => Harness.Later(chat, () =>
@@ -26,7 +31,8 @@ namespace ZalleVex.Tests
                 }));
                 Harness.Call(new Listen(common, new Model()), "label_ServiceOnLine_Click", null, EventArgs.Empty);
             });
-            Assert.Contains("在线客服 (2026-12-01 09:00:00)\r\n您好，欢迎使用在线客服！有问题请随时留言。", transcript);
+            // Both waiting messages, in the order they were written.
+            Assert.Contains("在线客服 (2026-12-01 09:00:00)\r\n您好，欢迎使用在线客服！有问题请随时留言。\r\n\r\n在线客服 (2026-12-01 09:05:00)\r\nThen write to us here.", transcript);
             Assert.Contains("How do I recharge?", transcript);
             Harness.Pump(() => m_Server.Table("T_MESSAGE").Select("MESSAGE = 'How do I recharge?' and FROM_USER = 1").Length == 1);
             Assert.Equal(1, m_Server.Table("T_MESSAGE").Rows.Find(1)["DELIVERED"]);

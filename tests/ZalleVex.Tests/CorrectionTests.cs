@@ -41,6 +41,7 @@ namespace ZalleVex.Tests
             lock (m_Server.Service.Data)
             {
                 m_Server.Service.Data.Tables["T_REVIEW_TASK"].Rows.Add(1, 2, 402, "We didn't go to the beach.", DateTime.Now, 1);
+                m_Server.Service.Data.Tables["T_CORRECT_SENTENCE"].Rows.Add(2, 403, "Instead we played cards at home.", "Instead we play cards at home.", DateTime.Now, 0);
                 m_Server.Service.Data.AcceptChanges();
             }
             Common common = m_Server.Client("002", 2);
@@ -49,10 +50,19 @@ namespace ZalleVex.Tests
             {
                 CorrectMaterial form = Harness.Open<CorrectMaterial>(new Model(), "CorrectMaterial", common);
                 Harness.Pump(() => Harness.Get<string>(form, "m_T_SENTENCE_ID") == "402");
+                // Meanwhile the second report is confirmed elsewhere; confirming the first sends only its own flag.
+                lock (m_Server.Service.Data)
+                {
+                    m_Server.Service.Data.Tables["T_CORRECT_SENTENCE"].Rows.Find(2)["CORRECT_FLAG"] = 1;
+                    m_Server.Service.Data.AcceptChanges();
+                }
                 Harness.Get<TextBox>(form, "textBox_Sentence").Text = "We did not go to the beach.";
                 Harness.Call(form, "crystalButton1_Click", null, EventArgs.Empty);
                 Assert.Equal("句子纠正完成!", Harness.Messages.Last());
+                Harness.Call(form, "button_Skip_Click", null, EventArgs.Empty);
+                Assert.Equal("403", Harness.Get<string>(form, "m_T_SENTENCE_ID"));
             });
+            Assert.Equal(1, m_Server.Table("T_CORRECT_SENTENCE").Rows.Find(2)["CORRECT_FLAG"]);
             Assert.Equal("We did not go to the beach.", m_Server.Table("T_SENTENCE").Rows.Find(402)["TEXT"]);
             Assert.Equal("We did not go to the beach.", m_Server.Table("T_REVIEW_TASK").Rows.Find(1)["TEXT"]);
             Assert.Equal(1, m_Server.Table("T_CORRECT_SENTENCE").Rows.Find(1)["CORRECT_FLAG"]);
@@ -69,7 +79,7 @@ namespace ZalleVex.Tests
             Harness.OnUi(() => Harness.Call(AfterAWrongAnswer(common, "Then I walk in the garden"), "linkLabel_Help_LinkClicked", null, null));
             Harness.Pump(() => File.Exists("shown.log") && File.ReadAllLines("shown.log").Length == 2);
             string[] shown = File.ReadAllLines("shown.log");
-            Assert.Equal("iexplore.exe " + m_Server.Url + "bbs/Default.aspx?u=001&p=" + common.Md5("123456") + "&g=posts&t=1", shown[0]);
+            Assert.Equal("iexplore.exe " + m_Server.Url + "bbs/Default.aspx?g=posts&t=1", shown[0]);
             Assert.Equal("iexplore.exe " + m_Server.Url + "bbs/Default.aspx?g=posts&t=1", shown[1]);
             Assert.Contains("Then I walk in the park.", new System.Net.WebClient { Encoding = System.Text.Encoding.UTF8 }.DownloadString(m_Server.Url + "bbs/Default.aspx?g=posts&t=1"));
         }

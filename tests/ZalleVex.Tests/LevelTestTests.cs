@@ -8,13 +8,13 @@ namespace ZalleVex.Tests
     public class LevelTestTests : ServiceTest
     {
         /// <summary>The test window as the level-test picture opens it, for user 001 at the given level.</summary>
-        private Test Open(int degree)
+        private Test Open(int degree, string testClass = "B", int userId = 1)
         {
-            Common common = m_Server.Client();
+            Common common = m_Server.Client("001", userId);
             common.g_dtUserInfo = common.GetDataTable("USER_INFO", "USER_CODE = '001'");
             common.g_dtUserInfo.Rows[0]["CURRENT_DEGREE"] = degree;
             Model model = new Model();
-            model.SetTestClass("B");
+            model.SetTestClass(testClass);
             return Harness.Open<Test>(model, "Test", common);
         }
 
@@ -50,6 +50,12 @@ namespace ZalleVex.Tests
                     Assert.Equal(8, Harness.Get<int>(high, "m_DegreeIndex"));
                     Assert.Contains("您目前适合在第六级进行学习！", Harness.Messages);
 
+                    // Graded mode rises by 3 at first, and from 7 stops at 8.
+                    Test graded = Open(7, "A");
+                    Harness.Call(graded, "pictureBox_Easy_Click", null, EventArgs.Empty);
+                    Assert.Equal(8, Harness.Get<int>(graded, "m_DegreeIndex"));
+                    Assert.Equal("102", Harness.Get<string>(graded, "m_T_ARTICLE_ID"));
+
                     Test low = Open(3);
                     Harness.Call(low, "pictureBox_Difficult_Click", null, EventArgs.Empty);
                     Assert.Equal(3, Harness.Get<int>(low, "m_DegreeIndex"));
@@ -62,6 +68,19 @@ namespace ZalleVex.Tests
                 }
             });
             Assert.Equal(3, m_Server.Table("USER_INFO").Rows.Find(1)["CURRENT_DEGREE"]);
+        }
+
+        [Fact]
+        public void ALevelTheServiceFailsToStore_LeavesTheTestWindowOpen()
+        {
+            Harness.OnUi(() =>
+            {
+                // The service knows no learner 99, so storing the level fails.
+                Test test = Open(3, "B", 99);
+                Harness.Call(test, "pictureBox_Fit_Click", null, EventArgs.Empty);
+                Assert.Contains("提交不成功，请重试，如果问题仍然存在请与蓝鲸软件工作人员联系！", Harness.Messages);
+                Assert.False(test.IsDisposed);
+            });
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -84,6 +85,11 @@ namespace ZalleVex.Tests
                 Answer(review, "I get up at seven every day");
                 Assert.Equal("101", Harness.Get<string>(review, "m_T_SENTENCE_ID"));
                 Assert.Equal(4, Task(101)["OFFSET_TIME"]);
+                // 求助: the new forum post opens without the learner's code and password.
+                File.Delete("shown.log");
+                Harness.Call(review, "linkLabel_Help_LinkClicked", null, null);
+                Harness.Pump(() => File.Exists("shown.log"));
+                Assert.Equal("iexplore.exe " + m_Server.Url + "bbs/Default.aspx?g=posts&t=1", File.ReadAllLines("shown.log").Single());
                 Answer(review, "I get up at six every day");
                 Assert.Equal("102", Harness.Get<string>(review, "m_T_SENTENCE_ID"));
                 Harness.Pump(() => (int)Task(101)["OFFSET_TIME"] == 8);
@@ -92,13 +98,20 @@ namespace ZalleVex.Tests
                 Choose("crystalButton_NotRemember_Click");
                 Answer(review, "Then I walk in the garden");
                 Assert.Equal("103", Harness.Get<string>(review, "m_T_SENTENCE_ID"));
+                Assert.Equal("", Harness.Get<Label>(review, "label_Result").Text);
                 Harness.Pump(() => (int)Task(102)["OFFSET_TIME"] == 45);
                 Assert.True((DateTime)Task(102)["REVIEW_TIME"] > DateTime.Now.AddDays(89));
 
                 // 答案有误: the learner's version is reported.
-                Choose("pictureBox_Error_Click");
+                bool submitAgain = true;
+                Harness.Answer<SelectRemember>(form => Harness.Later(form, () =>
+                {
+                    Harness.Call(form, "pictureBox_Error_Click", null, EventArgs.Empty);
+                    submitAgain = common.g_SubmitSentenceFlag;
+                }));
                 Answer(review, "The air is fresh and cold");
                 Assert.Contains("对于您对答案的质疑我们尽快给予确认!谢谢!", Harness.Messages);
+                Assert.False(submitAgain);
             });
             DataRow report = m_Server.Table("T_CORRECT_SENTENCE").Select("T_SENTENCE_ID = 103").Single();
             Assert.Equal("The air is fresh and cool.", report["TEXT"]);
