@@ -142,7 +142,7 @@ namespace ZalleVex {
           WebResponse x = request.GetResponse();
           Stream ResponseStream = x.GetResponseStream();
 
-          StreamReader sr = new StreamReader(ResponseStream, Encoding.Default);
+          StreamReader sr = new StreamReader(ResponseStream, encoding);
 
           string Result = sr.ReadToEnd();
           sr.Close();
@@ -522,6 +522,7 @@ namespace ZalleVex {
     /// <returns></returns>
     public int RequestServiceInt(string method, DataSet dsChange, XmlNode nodeDoc) {
       bool bIsRetry = true;
+      int nRetry = 0;
       if (m_WebSvcCaller == null) {
         m_WebSvcCaller = new WebSvcCaller(this);
       }
@@ -543,9 +544,11 @@ namespace ZalleVex {
         catch (Exception ex) {
           string strError = ex.ToString();
 
-          if (strError.IndexOf("无法解析此远程名称") != -1
+          if (++nRetry < 10 && (strError.IndexOf("无法解析此远程名称") != -1
                   || strError.IndexOf("远程服务器") != -1
-                  || strError.IndexOf("关闭") != -1) {
+                  || strError.IndexOf("关闭") != -1)) {
+            // A network failure is tried again, 10 times at most, 0.3 s apart.
+            Thread.Sleep(300);
             bIsRetry = true;
             continue;
           }
@@ -559,6 +562,7 @@ namespace ZalleVex {
     }
     public object RequestServiceObj(string method, XmlNode nodeDoc) {
         bool bIsRetry = true;
+        int nRetry = 0;
         if (m_WebSvcCaller == null)
         {
             m_WebSvcCaller = new WebSvcCaller(this);
@@ -586,10 +590,12 @@ namespace ZalleVex {
             {
                 string strError = ex.ToString();
 
-                if (strError.IndexOf("无法解析此远程名称") != -1
+                if (++nRetry < 10 && (strError.IndexOf("无法解析此远程名称") != -1
                         || strError.IndexOf("远程服务器") != -1
-                        || strError.IndexOf("关闭") != -1)
+                        || strError.IndexOf("关闭") != -1))
                 {
+                    // A network failure is tried again, 10 times at most, 0.3 s apart.
+                    Thread.Sleep(300);
                     bIsRetry = true;
                     continue;
                 }
@@ -609,6 +615,7 @@ namespace ZalleVex {
     /// <returns></returns>
     public DataSet RequestService(string serviceCode, DataSet dsInput, XmlNode nodeDoc) {
       bool bIsRetry = true;
+      int nRetry = 0;
       if (m_WebSvcCaller == null) {
         m_WebSvcCaller = new WebSvcCaller(this);
       }
@@ -633,9 +640,11 @@ namespace ZalleVex {
         catch (Exception ex) {
           string strError = ex.ToString();
 
-          if (strError.IndexOf("无法解析此远程名称") != -1
+          if (++nRetry < 10 && (strError.IndexOf("无法解析此远程名称") != -1
                   || strError.IndexOf("远程服务器") != -1
-                  || strError.IndexOf("关闭") != -1) {
+                  || strError.IndexOf("关闭") != -1)) {
+            // A network failure is tried again, 10 times at most, 0.3 s apart.
+            Thread.Sleep(300);
             bIsRetry = true;
             continue;
           }
@@ -656,6 +665,7 @@ namespace ZalleVex {
     /// <returns></returns>
     public object RequestWorkFlow(string method, DataSet dsChange, XmlNode nodeDoc) {
       bool bIsRetry = true;
+      int nRetry = 0;
       if (m_WebSvcCaller == null) {
         m_WebSvcCaller = new WebSvcCaller(this);
       }
@@ -679,9 +689,11 @@ namespace ZalleVex {
         catch (Exception ex) {
           string strError = ex.ToString();
 
-          if (strError.IndexOf("无法解析此远程名称") != -1
+          if (++nRetry < 10 && (strError.IndexOf("无法解析此远程名称") != -1
                   || strError.IndexOf("远程服务器") != -1
-                  || strError.IndexOf("关闭") != -1) {
+                  || strError.IndexOf("关闭") != -1)) {
+            // A network failure is tried again, 10 times at most, 0.3 s apart.
+            Thread.Sleep(300);
             bIsRetry = true;
             continue;
           }
@@ -694,6 +706,7 @@ namespace ZalleVex {
     }
     public object RequestWorkFlowObj(string method, DataSet dsChange, XmlNode nodeDoc) {
       bool bIsRetry = true;
+      int nRetry = 0;
       if (m_WebSvcCaller == null) {
         m_WebSvcCaller = new WebSvcCaller(this);
       }
@@ -717,9 +730,11 @@ namespace ZalleVex {
         catch (Exception ex) {
           string strError = ex.ToString();
 
-          if (strError.IndexOf("无法解析此远程名称") != -1
+          if (++nRetry < 10 && (strError.IndexOf("无法解析此远程名称") != -1
                   || strError.IndexOf("远程服务器") != -1
-                  || strError.IndexOf("关闭") != -1) {
+                  || strError.IndexOf("关闭") != -1)) {
+            // A network failure is tried again, 10 times at most, 0.3 s apart.
+            Thread.Sleep(300);
             bIsRetry = true;
             continue;
           }
@@ -1475,6 +1490,10 @@ namespace ZalleVex {
         }
     }
 
+    /// <summary>True on a thread while TrackError reports an error to the service.</summary>
+    [ThreadStatic]
+    private static bool m_TrackingError;
+
     /// <summary>
     /// 将错误信息写入，并封送给服务器（记录每一个客户端的错误信息，以便进行统计）
     /// </summary>
@@ -1490,6 +1509,12 @@ namespace ZalleVex {
               sw.WriteLine(ex.StackTrace);
           }
       }
+      // An error met while reporting one is only written to the file above: reporting it would
+      // call the service again, without end while the service fails.
+      if (m_TrackingError) {
+        return;
+      }
+      m_TrackingError = true;
       try {
         DataTable dt = this.GetDataTable("ERROR", "1 =2");
         if (dt != null) {
@@ -1520,11 +1545,14 @@ namespace ZalleVex {
               sw.WriteLine(DateTime.Now.ToString());
               sw.WriteLine("UpdateTimes:" + g_UpdateTimes);
               sw.WriteLine("UserFulFlag:" + g_UsefulFlag);
-              sw.WriteLine(ex.Message);
-              sw.WriteLine(ex.StackTrace);
+              sw.WriteLine(ex1.Message);
+              sw.WriteLine(ex1.StackTrace);
           }
 
 
+      }
+      finally {
+        m_TrackingError = false;
       }
     }
     /// <summary>
@@ -1679,7 +1707,7 @@ namespace ZalleVex {
         if (!m_htSentenceNumber.Contains(sentence_ID)) {
           m_htSentenceNumber[sentence_ID] = strNumber;
         }
-        return strNumber;
+        return m_htSentenceNumber[sentence_ID].ToString();
 
       }
       catch (Exception ex) {

@@ -23,10 +23,9 @@ namespace ZalleVex
             {
                 // Response bodies are decoded as gb2312 whatever charset the server declares.
                 Encoding enc = Encoding.GetEncoding("gb2312");
-                WebResponse response = request.GetResponse();
-                Stream stream = response.GetResponseStream();
                 // Closed, so that the connection goes back to the pool (Mono keeps it otherwise).
-                using (StreamReader sr = new StreamReader(stream, enc))
+                using (WebResponse response = request.GetResponse())
+                using (StreamReader sr = new StreamReader(response.GetResponseStream(), enc))
                 {
                     return sr.ReadToEnd();
                 }
@@ -42,10 +41,12 @@ namespace ZalleVex
         {
             try
             {
-                // The credential object is built but never attached to the request, and strProxy
-                // is not passed on.
+                // The account goes with the request, and a proxy given here replaces the configured one.
                 NetworkCredential nc = new NetworkCredential(strAccount, strPwd, strDomain);
                 WebRequest wr = m_common.CreateWebRequestWithProxy(strURL);
+                wr.Credentials = nc;
+                if (!string.IsNullOrEmpty(strProxy))
+                    wr.Proxy = new WebProxy(strProxy);
                 return wr;
             }
             catch (Exception e)
@@ -57,6 +58,7 @@ namespace ZalleVex
         public void WriteToURL(WebRequest request, string data)
         {
             bool loop =true;
+            int tries = 0;
             byte[] bytes = null;
             // ASCII encoding turns non-ASCII characters into '?', so data should already be
             // URL-encoded.
@@ -68,19 +70,21 @@ namespace ZalleVex
                 {
                     lock(this)
                     {
-                      Stream stream = request.GetRequestStream();
-                      stream.Write(bytes, 0, bytes.Length);
-                      stream.Close();
+                      using (Stream stream = request.GetRequestStream())
+                      {
+                        stream.Write(bytes, 0, bytes.Length);
+                      }
                       loop = false;
                     }
                 }
                 catch (Exception e)
                 {
                     string errorMsg = e.ToString();
-                    // Timeouts, in either the localized or English message, are retried with no
-                    // limit or delay; other errors are logged and the body is left unsent.
-                    if (errorMsg.IndexOf("超时")!=-1 || errorMsg.IndexOf("timed out")!=-1)
+                    // Timeouts, in either the localized or English message, are tried again, 10
+                    // times at most, 0.3 s apart; other errors are logged and the body is left unsent.
+                    if (++tries < 10 && (errorMsg.IndexOf("超时")!=-1 || errorMsg.IndexOf("timed out")!=-1))
                     {
+                        System.Threading.Thread.Sleep(300);
                         continue ;
                     }
                     m_common.TrackError(e);

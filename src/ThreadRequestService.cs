@@ -14,7 +14,7 @@ namespace ZalleVex
     {
         /// <summary>
         /// strDsChange goes in as the serialized input DataSet and comes back, through ref, as the
-        /// raw gateway response read by EndInvoke.
+        /// raw gateway response read by EndInvoke, or null when the request failed.
         /// </summary>
         private delegate void DelegateRequestService(string method, ref string dsChange, string nodeDoc);
         public delegate void StatusEventHandler(DataSet ds, object sender);
@@ -80,7 +80,7 @@ namespace ZalleVex
             }
             catch (Exception ex)
             {
-                string e = ex.ToString();
+                m_Common.TrackError(ex);
             }
         }
        
@@ -143,6 +143,8 @@ namespace ZalleVex
                 resultTask.EndInvoke(ref result, ar);
                 string strRet = m_Common.FromBase64ToString(result);
                 XmlDocument doc = m_Common.FromStringToXmlDocument(strRet);
+                // Two completions at once can't both find no document and both set theirs.
+                lock (m_Common)
                 if (doc!=null)
                 {
                     // The first response document becomes g_MessageDoc itself; later ones have
@@ -197,9 +199,8 @@ namespace ZalleVex
                 string result = "";
                 DelegateRequestService resultTask = (DelegateRequestService)ar.AsyncState;
                 resultTask.EndInvoke(ref result, ar);
-                // A null result means the request never got a response (a non-retried error leaves
-                // the ref value unchanged only if it was null), and subscribers then receive a
-                // null DataSet.
+                // A null result means the request failed, and subscribers then receive a null
+                // DataSet.
                 if (result != null)
                 {
                     ds = m_Common.FromStringToDataSet(result);
@@ -238,20 +239,21 @@ namespace ZalleVex
         private void RequestWorkFlowObj(string method, ref string strDsChange, string strDodeDoc)
         {
             bool loop = true;
+            int tries = 0;
             WebSvcCaller WSCaller = new WebSvcCaller(m_Common);
             Hashtable ht = new Hashtable();
             ht["serviceCode"] = method;
             ht["strdsInput"] = strDsChange;
             ht["docXml"] = strDodeDoc;
-            // Retries forever, with no delay, while the exception text matches one of the three
-            // listed network messages; any other error is logged and the loop ends.
+            // Retries, 10 times at most and 0.3 s apart, while the exception text matches one of
+            // the three listed network messages; any other error is logged and the loop ends.
             while (loop)
             {
                 try
                 {
                     strDsChange = WSCaller.QuerySafeWebPageService(m_Common.g_Url + "Register/Update30/PageServiceGate35.aspx", "RequestWorkFlowObj", ht);
-                    // Only reached on success; on a non-retried failure strDsChange keeps the
-                    // input DataSet string and the caller receives it as the result.
+                    // Only reached on success; on a failure strDsChange is set to null, so that
+                    // the caller does not take the input DataSet string for the result.
                     loop = false;
                 }
                 catch (Exception eX)
@@ -259,13 +261,15 @@ namespace ZalleVex
                     string strE = eX.ToString();
                     // Matching is by substring of the full exception text, so it depends on the
                     // localized wording of the system's error messages.
-                    if (strE.IndexOf("无法解析此远程名称") != -1 || strE.IndexOf("远程服务器") != -1 || strE.IndexOf("关闭") != -1)
+                    if (++tries < 10 && (strE.IndexOf("无法解析此远程名称") != -1 || strE.IndexOf("远程服务器") != -1 || strE.IndexOf("关闭") != -1))
                     {
                         loop = true;
+                        System.Threading.Thread.Sleep(300);
                     }
                     else
                     {
                         loop = false;
+                        strDsChange = null;
                         m_Common.TrackError(eX);
                     }
                 }
@@ -274,6 +278,7 @@ namespace ZalleVex
         private void RequestWorkFlow(string method, ref string strDsChange, string strDodeDoc)
         {
             bool loop = true;
+            int tries = 0;
             WebSvcCaller WSCaller = new WebSvcCaller(m_Common);
             Hashtable ht = new Hashtable();
             ht["serviceCode"] = method;
@@ -289,13 +294,15 @@ namespace ZalleVex
                 catch (Exception eX)
                 {
                     string strE = eX.ToString();
-                    if (strE.IndexOf("无法解析此远程名称") != -1 || strE.IndexOf("远程服务器") != -1 || strE.IndexOf("关闭") != -1)
+                    if (++tries < 10 && (strE.IndexOf("无法解析此远程名称") != -1 || strE.IndexOf("远程服务器") != -1 || strE.IndexOf("关闭") != -1))
                     {
                         loop = true;
+                        System.Threading.Thread.Sleep(300);
                     }
                     else
                     {
                         loop = false;
+                        strDsChange = null;
                         m_Common.TrackError(eX);
                     }
                 }
@@ -304,6 +311,7 @@ namespace ZalleVex
         private void RequestService(string method, ref string strDsChange, string strDodeDoc)
         {
             bool loop = true;
+            int tries = 0;
             WebSvcCaller WSCaller = new WebSvcCaller(m_Common);
             Hashtable ht = new Hashtable();
             ht["serviceCode"] = method;
@@ -319,13 +327,15 @@ namespace ZalleVex
                 catch (Exception eX)
                 {
                     string strE = eX.ToString();
-                    if (strE.IndexOf("无法解析此远程名称") != -1 || strE.IndexOf("远程服务器") != -1 || strE.IndexOf("关闭") != -1)
+                    if (++tries < 10 && (strE.IndexOf("无法解析此远程名称") != -1 || strE.IndexOf("远程服务器") != -1 || strE.IndexOf("关闭") != -1))
                     {
                         loop = true;
+                        System.Threading.Thread.Sleep(300);
                     }
                     else
                     {
                         loop = false;
+                        strDsChange = null;
                         m_Common.TrackError(eX);
                     }
                 }
@@ -334,6 +344,7 @@ namespace ZalleVex
         private void RequestServiceInt(string method, ref string strDsChange, string strDodeDoc)
         {
             bool loop = true;
+            int tries = 0;
             WebSvcCaller WSCaller = new WebSvcCaller(m_Common);
             Hashtable ht = new Hashtable();
             ht["serviceCode"] = method;
@@ -349,13 +360,15 @@ namespace ZalleVex
                 catch (Exception eX)
                 {
                     string strE = eX.ToString();
-                    if (strE.IndexOf("无法解析此远程名称") != -1 || strE.IndexOf("远程服务器") != -1 || strE.IndexOf("关闭") != -1)
+                    if (++tries < 10 && (strE.IndexOf("无法解析此远程名称") != -1 || strE.IndexOf("远程服务器") != -1 || strE.IndexOf("关闭") != -1))
                     {
                         loop = true;
+                        System.Threading.Thread.Sleep(300);
                     }
                     else
                     {
                         loop = false;
+                        strDsChange = null;
                         m_Common.TrackError(eX);
                     }
                 }

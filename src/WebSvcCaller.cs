@@ -84,8 +84,7 @@ namespace ZalleVex
                 {
                     throw new Exception("请求次数已经大于10次,仍未得到所需结果");
                 }
-                // This counts rounds of the outer loop only. Timed-out writes retried in the inner
-                // loop do not add to it.
+                // This counts rounds of the outer loop, a timed-out write among them.
                 nErrorCount++;
                 request = m_Common.CreateWebRequestWithProxy(URL);
                 request.Method = "POST";
@@ -114,11 +113,12 @@ namespace ZalleVex
                         m_Common.writeError(exp);
                         string strErr = exp.ToString();
                         // The message is matched in Chinese and in English so the timeout check
-                        // works with either localized exception text.
+                        // works with either localized exception text. A timed-out request gives the
+                        // same error again, so the next round sends a new one.
                         if (strErr.IndexOf("超时") != -1
                            || strErr.IndexOf("timed out") != -1)
                         {
-                            continue;
+                            break;
                         }
                         m_Common.TrackError(exp);
                         boolRetry = false;
@@ -134,6 +134,8 @@ namespace ZalleVex
                         WebResponse response = request.GetResponse();
                         StreamReader sr = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
                         string returnV = sr.ReadToEnd();
+                        // Closed at once, so that no path below leaves the connection taken.
+                        sr.Close();
                         // When the server answers "Request failed", the round ends and the whole
                         // payload is posted again.
                         if (returnV == "Request failed")
@@ -151,7 +153,6 @@ namespace ZalleVex
                             boolRetry = true;                            
                             break;
                         }
-                        sr.Close();
                         boolRetry1 = false;
 
 

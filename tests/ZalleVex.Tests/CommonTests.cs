@@ -34,6 +34,15 @@ namespace ZalleVex.Tests
         }
 
         [Fact]
+        public void TrackError_WithNoServiceAnswering_LogsAndReturns()
+        {
+            Common common = new Common("http://127.0.0.1:" + Harness.FreePort() + "/", "001", 1);
+            Thread report = new Thread(() => common.TrackError(new System.Exception("boom"))) { IsBackground = true };
+            report.Start();
+            Assert.True(report.Join(System.TimeSpan.FromSeconds(60)));
+        }
+
+        [Fact]
         public void SetConfig_SendsANewCommonsRequestsThroughTheProxy_AndClearConfigStopsIt()
         {
             string note = Path.Combine(Application.StartupPath, "Note");
