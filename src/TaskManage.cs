@@ -64,8 +64,10 @@ namespace ZalleVex
 				{
 					if (m_StatusChanged.Target is Control)
 					{
+						// Posted, not waited for: the caller holds this object's lock, which the window's
+						// thread needs to stop listening.
 						Control senderControl = m_StatusChanged.Target as Control;
-						senderControl.Invoke(this.m_StatusChanged, new object[] { fileName, this });
+						senderControl.BeginInvoke(this.m_StatusChanged, new object[] { fileName, this });
 					}
 					else
 					{
@@ -135,8 +137,15 @@ namespace ZalleVex
                 string urlUpdate = string.Format(m_Common.g_Url + "Register/Update30/Update35.aspx?u={0}&a={1}&n={2}&UserfulFlag={3}&Version=30", userCode, authentication, version, cunt);
                 string response = requestWebPage.PostToURL(urlUpdate, "", "", "", m_Common.g_Url, version);
                 string newResponse = "";
+                int tries = 1;
                 while (!m_Common.VerifyResponse(response, out newResponse))
                 {
+                    // Asked 10 times at most, 0.3 s apart.
+                    if (tries++ >= 10)
+                    {
+                        throw new Exception("请求次数已经大于10次,仍未得到所需结果");
+                    }
+                    Thread.Sleep(300);
                     try
                     {
                         response = requestWebPage.PostToURL(urlUpdate, "", "", "", m_Common.g_Url, version);
@@ -285,7 +294,7 @@ namespace ZalleVex
             }
             catch (Exception exp)
             {
-                string s = exp.ToString();
+                m_Common.TrackError(exp);
             }
         }
 
@@ -565,21 +574,33 @@ namespace ZalleVex
             bool checkFlag                  = true;
             string newResponse              = "";
             long wantLength                 = 0;
+            int tries                       = 0;
             while (checkFlag)
             {                
+                // Each length check is asked 10 times at most, 0.3 s apart.
+                if (tries++ >= 10)
+                {
+                    throw new Exception("请求次数已经大于10次,仍未得到所需结果");
+                }
                 string response = requestWebPage.PostToURL(urlCheck, "", "", "", m_Common.g_Url, "");
                 if (m_Common.VerifyResponse(response, out newResponse))
                 {
                     wantLength      = System.Convert.ToInt64(newResponse);
                     checkFlag       = false;
                 }
+                else
+                {
+                    Thread.Sleep(300);
+                }
             }            
 
             long startPos       = 0;
             bool dowloadFlag    = true;
+            int failures        = 0;
             while (dowloadFlag)
             {
                 FileStream fs;
+                Stream responseStream = null;
                 if (File.Exists(fullPath))
                 {
                     fs = File.OpenWrite(fullPath);
@@ -596,7 +617,7 @@ namespace ZalleVex
                 {
                     string url                          = urlAddress + "&StartPos=" + startPos.ToString();
                     HttpWebRequest httpWebRequest       = m_Common.CreateWebRequestWithProxy(url);
-                    Stream responseStream               = httpWebRequest.GetResponse().GetResponseStream();
+                    responseStream                      = httpWebRequest.GetResponse().GetResponseStream();
                     byte[] buffer                       = new byte[512];
                     int actureReadBytes                 = 0;
 
@@ -630,6 +651,16 @@ namespace ZalleVex
                 catch
                 {
                     fs.Close();
+                    if (responseStream != null)
+                    {
+                        responseStream.Close();
+                    }
+                    // A failed read is tried again from where it stopped, 10 times at most, 0.3 s apart.
+                    if (++failures >= 10)
+                    {
+                        throw;
+                    }
+                    Thread.Sleep(300);
                     continue;
                 }
 
@@ -643,13 +674,22 @@ namespace ZalleVex
                         dowloadFlag = false;
                         checkFlag   = true;
                         long checkDownLength = 0;
+                        tries = 0;
                         while (checkFlag)
                         {                
+                            if (tries++ >= 10)
+                            {
+                                throw new Exception("请求次数已经大于10次,仍未得到所需结果");
+                            }
                             string response = requestWebPage.PostToURL(urlCheck, "", "", "", m_Common.g_Url, "");
                             if (m_Common.VerifyResponse(response, out newResponse))
                             {
                                 checkDownLength      = System.Convert.ToInt64(newResponse);
                                 checkFlag            = false;
+                            }
+                            else
+                            {
+                                Thread.Sleep(300);
                             }
                         }
                         if (checkDownLength == wantLength)

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -153,6 +154,52 @@ namespace ZalleVex.Tests
             DataRow learner = m_Server.Table("USER_INFO").Rows.Find(3);
             Assert.Equal(1, learner["TEST_GRADE"]);
             Assert.NotEqual(DBNull.Value, learner["CURRENT_DEGREE"]);
+        }
+
+        [Fact]
+        public void ASentenceTheServiceKeepsFailing_IsAskedForTenTimes()
+        {
+            // First its length never verifies; then the length verifies and the file itself always fails.
+            foreach (bool lengthVerifies in new[] { false, true })
+            {
+                using (FakeService service = new FakeService(address => address.Contains("PageServiceGate35") ? "Request failed"
+                    : address.Contains("Flag=check") ? (lengthVerifies ? FakeService.Signed("1000") : new string('A', 60)) : null))
+                {
+                    Common common = new Common(service.Url, "001", 1);
+                    string sentence = "101";
+                    new TaskManage(common.g_Url, "001", 1, common).StartTask(ref sentence, "001", "AUTH001", true);
+                    Assert.Equal(10, service.AskedWhenQuiet(lengthVerifies ? "StartPos=" : "Flag=check"));
+                }
+            }
+        }
+
+        private class Window : Control
+        {
+            public void Heard(string fileName, object sender) { }
+        }
+
+        [Fact]
+        public void ADownloadEndingWhileTheWindowStopsListening_DoesNotWaitForTheWindow()
+        {
+            Common common = m_Server.Client();
+            Harness.OnUi(() =>
+            {
+                Window window = new Window();
+                IntPtr handle = window.Handle;
+                TaskManage downloads = new TaskManage(common.g_Url, "001", 1, common);
+                TaskManage.StatusEventHandler heard = window.Heard;
+                downloads.StatusChanged += heard;
+                string sentence = "101";
+                downloads.StartTask(ref sentence, "001", "AUTH001", true);
+                // The window's thread is busy until the download has ended and tells the window.
+                string cushion = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Cushion");
+                SpinWait.SpinUntil(() => File.Exists(Path.Combine(cushion, common.GetSentenceNumber("101") + ".wma"))
+                    && m_Server.Service.IsQuiet(TimeSpan.FromSeconds(1)));
+                Thread stop = new Thread(() => downloads.StatusChanged -= heard);
+                stop.Start();
+                Assert.True(stop.Join(TimeSpan.FromSeconds(5)));
+                window.Dispose();
+            });
         }
 
         [Fact]

@@ -9,6 +9,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -250,8 +252,7 @@ namespace ZalleVex.Tests
         }
 
         /// <summary>
-        /// Closes the windows and lets the downloads they started end (TaskManage retries a download
-        /// for as long as the service is down, so the service stays up).
+        /// Closes the windows and lets the downloads they started end while the service is still up.
         /// </summary>
         public void Dispose()
         {
@@ -260,6 +261,59 @@ namespace ZalleVex.Tests
                 Harness.CloseAll();
                 Harness.Pump(() => Service.IsQuiet(TimeSpan.FromSeconds(1)));
             });
+        }
+    }
+
+    /// <summary>
+    /// A service that answers each request with what its function gives for the request's address
+    /// (null: a failure, status 500), and keeps the addresses it was asked for.
+    /// </summary>
+    public class FakeService : IDisposable
+    {
+        private readonly HttpListener m_Listener = new HttpListener();
+        public readonly ConcurrentQueue<string> Asked = new ConcurrentQueue<string>();
+        public readonly string Url = "http://127.0.0.1:" + Harness.FreePort() + "/";
+        private DateTime m_LastRequest = DateTime.Now;
+
+        public FakeService(Func<string, string> answer)
+        {
+            m_Listener.Prefixes.Add(Url);
+            m_Listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext context = m_Listener.GetContext();
+                        Asked.Enqueue(context.Request.Url.PathAndQuery);
+                        string text = answer(context.Request.Url.PathAndQuery);
+                        if (text == null) context.Response.StatusCode = 500;
+                        else context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(text), 0, Encoding.UTF8.GetByteCount(text));
+                        context.Response.Close();
+                        m_LastRequest = DateTime.Now;
+                    }
+                }
+                catch (Exception) { } // closed
+            }) { IsBackground = true }.Start();
+        }
+
+        /// <summary>A reply signed as the service signs it.</summary>
+        public static string Signed(string text)
+        {
+            return text + BitConverter.ToString(new MD5CryptoServiceProvider().ComputeHash(Encoding.UTF8.GetBytes(text))) + "-00";
+        }
+
+        /// <summary>Once no request has come for a second, how many addresses contain the text.</summary>
+        public int AskedWhenQuiet(string part)
+        {
+            Harness.Pump(() => DateTime.Now - m_LastRequest > TimeSpan.FromSeconds(1));
+            return Asked.Count(address => address.Contains(part));
+        }
+
+        public void Dispose()
+        {
+            m_Listener.Close();
         }
     }
 }

@@ -52,6 +52,18 @@ namespace ZalleVex.Tests
         }
 
         [Fact]
+        public void AnUpdateAnswerThatNeverVerifies_IsAskedForTenTimes()
+        {
+            using (FakeService service = new FakeService(address => address.Contains("Update35.aspx") ? new string('A', 60) : "Request failed"))
+            {
+                Common common = new Common(service.Url, "001", 1);
+                new TaskManage(common.g_Url, "001", 1, common).StartDownloadUpdate("001", "AUTH001");
+                Assert.Equal(10, service.AskedWhenQuiet("Update35.aspx"));
+            }
+            Assert.Equal(m_Original, File.ReadAllText(m_Version));
+        }
+
+        [Fact]
         public void NoUpdate_ChangesNothing()
         {
             CheckForUpdate();
