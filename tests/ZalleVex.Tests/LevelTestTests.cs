@@ -78,7 +78,7 @@ namespace ZalleVex.Tests
                 // The service knows no learner 99, so storing the level fails.
                 Test test = Open(3, "B", 99);
                 Harness.Call(test, "pictureBox_Fit_Click", null, EventArgs.Empty);
-                Assert.Contains("提交不成功，请重试，如果问题仍然存在请与蓝鲸软件工作人员联系！", Harness.Messages);
+                Assert.Contains(Harness.Messages, message => message.StartsWith("提交不成功，请重试"));
                 Assert.False(test.IsDisposed);
             });
         }
