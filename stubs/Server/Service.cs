@@ -165,7 +165,7 @@ namespace ZalleVexServer
         }
 
         /// <summary>The signed reply: S, the MD5 of S as the client's VerifyResponse reads it, and three more characters.</summary>
-        private static string Sign(string s)
+        public static string Sign(string s)
         {
             byte[] hash = new MD5CryptoServiceProvider().ComputeHash(Encoding.UTF8.GetBytes(s));
             return s + BitConverter.ToString(hash) + "-00";

@@ -163,7 +163,7 @@ namespace ZalleVex.Tests
             foreach (bool lengthVerifies in new[] { false, true })
             {
                 using (FakeService service = new FakeService(address => address.Contains("PageServiceGate35") ? "Request failed"
-                    : address.Contains("Flag=check") ? (lengthVerifies ? FakeService.Signed("1000") : new string('A', 60)) : null))
+                    : address.Contains("Flag=check") ? (lengthVerifies ? ZalleVexServer.Service.Sign("1000") : new string('A', 60)) : null))
                 {
                     Common common = new Common(service.Url, "001", 1);
                     string sentence = "101";

@@ -9,7 +9,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -288,20 +287,15 @@ namespace ZalleVex.Tests
                         HttpListenerContext context = m_Listener.GetContext();
                         Asked.Enqueue(context.Request.Url.PathAndQuery);
                         string text = answer(context.Request.Url.PathAndQuery);
-                        if (text == null) context.Response.StatusCode = 500;
-                        else context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(text), 0, Encoding.UTF8.GetByteCount(text));
+                        byte[] body = text == null ? null : Encoding.UTF8.GetBytes(text);
+                        if (body == null) context.Response.StatusCode = 500;
+                        else context.Response.OutputStream.Write(body, 0, body.Length);
                         context.Response.Close();
                         m_LastRequest = DateTime.Now;
                     }
                 }
                 catch (Exception) { } // closed
             }) { IsBackground = true }.Start();
-        }
-
-        /// <summary>A reply signed as the service signs it.</summary>
-        public static string Signed(string text)
-        {
-            return text + BitConverter.ToString(new MD5CryptoServiceProvider().ComputeHash(Encoding.UTF8.GetBytes(text))) + "-00";
         }
 
         /// <summary>Once no request has come for a second, how many addresses contain the text.</summary>
