@@ -672,9 +672,8 @@ namespace ZalleVex
 
 		private void Player_StatusChange(object sender, System.EventArgs e)
 		{
-			// A playState of 1 is the stopped state. Each time a play ends, the replay delay
-			// starts.
-			if( Convert.ToInt32(this.Player.playState) == 1)
+			// Each time a play ends, the replay delay starts.
+			if( this.Player.playState == Microsoft.MediaPlayer.Interop.WMPPlayState.wmppsStopped)
 			{
 				int interval = Convert.ToInt32(m_Common.g_dtUserInfo.Rows[0]["INTERVAL_TIME"]) ;
 				// Timer.Interval must be at least 1, so a zero or negative INTERVAL_TIME becomes a

@@ -1456,7 +1456,7 @@ namespace ZalleVex
 			try
 			{
 				m_Common.AddDebugInfo(1);
-				if(System.Convert.ToInt32(Player.playState) == 1)
+				if(this.Player.playState == Microsoft.MediaPlayer.Interop.WMPPlayState.wmppsStopped)
 				{
 					int iSpan = System.Convert.ToInt32(m_Common.g_dtUserInfo.Rows[0]["INTERVAL_TIME"]);
 

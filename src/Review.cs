@@ -1269,7 +1269,7 @@ namespace ZalleVex
         private void Player_StatusChange(object sender, System.EventArgs e)
         {
             m_Common.AddDebugInfo(1);
-            if(Convert.ToInt32(Player.playState) == 1)
+            if(Player.playState == Microsoft.MediaPlayer.Interop.WMPPlayState.wmppsStopped)
             {
                 m_Common.AddDebugInfo(2);
                 int intervalTime = Convert.ToInt32(m_Common.g_dtUserInfo.Rows[0]["INTERVAL_TIME"]);

@@ -716,7 +716,7 @@ namespace ZalleVex
             {
                 m_Common.AddDebugInfo(1);
                 //播放完毕
-                if (Convert.ToInt32(Player.playState) == 1)
+                if (Player.playState == WMPPlayState.wmppsStopped)
                 {
                     m_Common.AddDebugInfo(2);
                     int interval = Convert.ToInt32(m_Common.g_dtUserInfo.Rows[0]["INTERVAL_TIME"]);
