@@ -508,7 +508,7 @@ namespace ZalleVex
                 this.m_PlayRate = 1.0;
                 // Single quotes in the user code are doubled so that the value stays inside the
                 // quoted filter literal.
-                this.m_Common.g_Authentication = this.m_Common.GetFieldFrom("USER_INFO" , "AUTHENTICATION" , string.Format( "USER_CODE = '{0}'" , Convert.ToString((object)this.m_Common.userCode).Replace("'", "''") ) , null) as string;
+                this.m_Common.g_Authentication = this.m_Common.GetFieldFrom("USER_INFO" , "AUTHENTICATION" , string.Format( "USER_CODE = '{0}'" , this.m_Common.userCode.Replace("'", "''") ) , null) as string;
                 int count = this.Load_dt_T_SENTENCE();
                 if(count > 0)
                 {
@@ -611,7 +611,7 @@ namespace ZalleVex
 
 		private void button2_Click(object sender, System.EventArgs e)
 		{
-			this.m_Common.GetFieldFrom("USER_INFO" , "AUTHENTICATION" , string.Format( "USER_CODE = '{0}'" , Convert.ToString((object)this.m_Common.userCode).Replace("'", "''") ) , null);
+			this.m_Common.GetFieldFrom("USER_INFO" , "AUTHENTICATION" , string.Format( "USER_CODE = '{0}'" , this.m_Common.userCode.Replace("'", "''") ) , null);
 		}
 		
 		private void button_PlayList_Click(object sender, System.EventArgs e)

@@ -2397,7 +2397,7 @@ namespace ZalleVex
 		{
 			try
 			{
-				m_PlayRate = System.Convert.ToDouble(this.trackBar_SpeedControl.Value / 10.0);
+				m_PlayRate = this.trackBar_SpeedControl.Value / 10.0;
 				this.Player.settings.rate = m_PlayRate;
 			}
 			catch(System.Exception ex)

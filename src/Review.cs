@@ -139,7 +139,7 @@ namespace ZalleVex
                 m_Common.AddDebugInfo(1);
                 string DirectoryPath,filter;
 
-                DateTime currentDay = Convert.ToDateTime(DateTime.Today);
+                DateTime currentDay = DateTime.Today;
                 currentDay = currentDay.AddDays(2);
                 currentDay = currentDay.AddHours(-11);
                 DirectoryPath = currentDay.ToString("yyyy-MM-dd HH:mm:ss");
@@ -1823,7 +1823,7 @@ namespace ZalleVex
         {
             try
             {
-                m_PlayRate = Convert.ToDouble(trackBar_SpeedControl.Value/10.0);
+                m_PlayRate = trackBar_SpeedControl.Value/10.0;
                 this.Player.settings.rate = m_PlayRate;
             }
             catch(System.Exception exception)
@@ -2464,7 +2464,7 @@ namespace ZalleVex
         private void pictureBox_voice_Click(object sender, System.EventArgs e)
         {
             this.trackBar_volume.Visible = true;
-            this.trackBar_volume.Value = (int)this.Player.settings.volume;
+            this.trackBar_volume.Value = this.Player.settings.volume;
         }
 
         private void pictureBox_Speed_Click(object sender, System.EventArgs e)
