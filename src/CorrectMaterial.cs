@@ -114,7 +114,6 @@ namespace ZalleVex
                     this.m_dtT_CORRECT_SENTENCE.Columns.Add("State" , typeof(String));
                     this.m_dtT_CORRECT_SENTENCE.Columns.Add("Result" , typeof(String));
                     DataView dataview = new DataView( m_dtT_CORRECT_SENTENCE , "" , "" ,DataViewRowState.CurrentRows   );                       
-                    string strDir = Application.StartupPath +  "\\Cushion";
                     for(int i = 0 ; i < dataview.Count ; i ++)
                     {
                         dataview[i]["ID"] = FormatID(i+1);

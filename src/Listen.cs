@@ -1821,8 +1821,6 @@ namespace ZalleVex
 				m_Common.SetParam("USED_TIME",System.Math.Ceiling(ts.TotalSeconds).ToString());
 				m_Common.SetParam("T_CURRENT_TASK_ID",m_T_CURRENT_TASK_ID.ToString());
 
-				string strCurrentID = m_T_CURRENT_TASK_ID.ToString();
-
 				m_Common.AddDebugInfo(3);
 
 				string strResult="";
@@ -2158,8 +2156,6 @@ namespace ZalleVex
 				TimeSpan ts = System.DateTime.Now - this.m_ArticleBeginTime;
 				m_Common.SetParam("USED_TIME",System.Math.Ceiling(ts.TotalSeconds).ToString());
 				m_Common.SetParam("T_CURRENT_TASK_ID",m_T_CURRENT_TASK_ID.ToString());
-
-				string strCurrentID = m_T_CURRENT_TASK_ID.ToString();
 
 				m_Common.AddDebugInfo(3);
 				object oRet = m_Common.RequestWorkFlow("SubmitArticle2",null,m_Common.doc);

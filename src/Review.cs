@@ -1210,7 +1210,7 @@ namespace ZalleVex
         }
         private void button2_Click(object sender, System.EventArgs e)
         {
-            object oRet = m_Common.GetFieldFrom("USER_INFO","AUTHENTICATION",string.Format("USER_CODE = '{0}'",EscapeQuote(m_Common.userCode)),null);
+            m_Common.GetFieldFrom("USER_INFO","AUTHENTICATION",string.Format("USER_CODE = '{0}'",EscapeQuote(m_Common.userCode)),null);
         }
         private void button_PlayList_Click(object sender, System.EventArgs e)
         {

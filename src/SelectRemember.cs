@@ -20,8 +20,6 @@ namespace ZalleVex {
             // divided by 3, and 1040/3 truncates. StartPosition is set to Manual in
             // InitializeComponent, so this Location is kept.
             System.Drawing.Rectangle rect = System.Windows.Forms.Screen.GetWorkingArea(this);
-            int width = rect.Width;
-            int height = rect.Height;
             this.Location = new System.Drawing.Point(rect.Width * 2 / 3, rect.Height / 3);
 
             InitializeComponent();

@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.IO;
-using System.Text;
 using System.Threading;
 using System.Data;
 using System.Windows.Forms;
@@ -463,8 +462,7 @@ namespace ZalleVex
             }
             else
             {
-                Exception exp = new Exception("File lost.");
-                throw exp;
+                throw new Exception("File lost.");
             }
         }
         #endregion
@@ -528,7 +526,6 @@ namespace ZalleVex
         private void DownLoadUpdateFile(string fileName, string userCode, string authentication, string usefulFlag, string normalFlag)
         {
             string path         = "";
-            WebClient wc        = null;
             string urlAddress   = "";
 
             try
@@ -538,8 +535,6 @@ namespace ZalleVex
                 {
                     Directory.CreateDirectory(path);
                 }
-
-                wc = new WebClient();
 
                 urlAddress = string.Format(m_Common.g_Url + "Register/Update30/AudoLib30.aspx?FileName={0}&u={1}&a={2}&usefulFlag={3}&normalFlag={4}", fileName, userCode, authentication, usefulFlag, normalFlag);   
 				string urlCheck = string.Format(m_Common.g_Url + "Register/Update30/AudoLib30.aspx?FileName={0}&u={1}&a={2}&usefulFlag={3}&normalFlag={4}&Flag=check", fileName, userCode, authentication, usefulFlag, normalFlag);
@@ -622,7 +617,6 @@ namespace ZalleVex
                     int actureReadBytes                 = 0;
 
                     actureReadBytes = responseStream.Read(buffer, 0, 512);
-                    string flag = Encoding.Default.GetString(buffer);
 
                     startPos += actureReadBytes;
                     while (actureReadBytes > 0)
