@@ -139,8 +139,8 @@ namespace ZalleVex {
 
           WebRequest request = WebRequest.Create(url);
 
-          WebResponse x = request.GetResponse();
-          Stream ResponseStream = x.GetResponseStream();
+          WebResponse response = request.GetResponse();
+          Stream ResponseStream = response.GetResponseStream();
 
           StreamReader sr = new StreamReader(ResponseStream, encoding);
 
@@ -161,9 +161,9 @@ namespace ZalleVex {
     private string GetAlertPublic() {
       try {
 
-        string xx = GetURLData("http://" + System.Configuration.ConfigurationManager.AppSettings["ServiceHost"] + "/AlertPublic.aspx?u=client", Encoding.UTF8);
-        if (xx != null) {
-          return xx;
+        string strAlert = GetURLData("http://" + System.Configuration.ConfigurationManager.AppSettings["ServiceHost"] + "/AlertPublic.aspx?u=client", Encoding.UTF8);
+        if (strAlert != null) {
+          return strAlert;
         }
 
       }
@@ -292,18 +292,18 @@ namespace ZalleVex {
 
           m_ConfigDoc = FromStringToXmlDocument(xmlString);
 
-          XmlNode That_Node = m_ConfigDoc.SelectSingleNode("Param/AgentConfigFlag");
-          if (That_Node.InnerText == "false") {
+          XmlNode xmlNodeFlag = m_ConfigDoc.SelectSingleNode("Param/AgentConfigFlag");
+          if (xmlNodeFlag.InnerText == "false") {
 
             g_HttpAgentFlag = false;
           }
           else {
             g_HttpAgentFlag = true;
-            XmlNode That_Node1 = m_ConfigDoc.SelectSingleNode("Param/IP"); g_HttpAgentIP = That_Node1.InnerText;
-            XmlNode That_Node2 = m_ConfigDoc.SelectSingleNode("Param/port"); g_HttpAgentPort = That_Node2.InnerText;
-            XmlNode That_Node3 = m_ConfigDoc.SelectSingleNode("Param/userCode"); g_HttpAgentUserCode = That_Node3.InnerText;
-            XmlNode That_Node4 = m_ConfigDoc.SelectSingleNode("Param/password"); g_HttpAgentPassword = That_Node4.InnerText;
-            XmlNode That_Node5 = m_ConfigDoc.SelectSingleNode("Param/domain"); g_HttpAgentDomain = That_Node5.InnerText;
+            XmlNode xmlNodeIP = m_ConfigDoc.SelectSingleNode("Param/IP"); g_HttpAgentIP = xmlNodeIP.InnerText;
+            XmlNode xmlNodePort = m_ConfigDoc.SelectSingleNode("Param/port"); g_HttpAgentPort = xmlNodePort.InnerText;
+            XmlNode xmlNodeUserCode = m_ConfigDoc.SelectSingleNode("Param/userCode"); g_HttpAgentUserCode = xmlNodeUserCode.InnerText;
+            XmlNode xmlNodePassword = m_ConfigDoc.SelectSingleNode("Param/password"); g_HttpAgentPassword = xmlNodePassword.InnerText;
+            XmlNode xmlNodeDomain = m_ConfigDoc.SelectSingleNode("Param/domain"); g_HttpAgentDomain = xmlNodeDomain.InnerText;
           }
         }
         else {
@@ -1562,8 +1562,8 @@ namespace ZalleVex {
       try {
         string strFilePath = Application.StartupPath + "\\Cushion";
         if (Directory.Exists(strFilePath)) {
-          DirectoryInfo DendDr = new DirectoryInfo(strFilePath);
-          DendDr.Delete(true);
+          DirectoryInfo cushionDirectory = new DirectoryInfo(strFilePath);
+          cushionDirectory.Delete(true);
         }
       }
       catch (Exception ex) {
