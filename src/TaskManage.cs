@@ -123,9 +123,9 @@ namespace ZalleVex
             try
             {
                 string version  = "";
-                string cunt     = "";
+                string usefulFlag = "";
                 string flag     = "";
-                m_Common.ReadVersion(ref version, ref cunt, ref flag);
+                m_Common.ReadVersion(ref version, ref usefulFlag, ref flag);
 
                 if (flag == "false")
                 {
@@ -133,7 +133,7 @@ namespace ZalleVex
                 }
 
                 RequestWebPage requestWebPage = new RequestWebPage(m_Common);
-                string urlUpdate = string.Format(m_Common.g_Url + "Register/Update30/Update35.aspx?u={0}&a={1}&n={2}&UserfulFlag={3}&Version=30", userCode, authentication, version, cunt);
+                string urlUpdate = string.Format(m_Common.g_Url + "Register/Update30/Update35.aspx?u={0}&a={1}&n={2}&UserfulFlag={3}&Version=30", userCode, authentication, version, usefulFlag);
                 string response = requestWebPage.PostToURL(urlUpdate, "", "", "", m_Common.g_Url, version);
                 string newResponse = "";
                 int tries = 1;
@@ -169,7 +169,7 @@ namespace ZalleVex
                         throw new Exception(response);
                     }                    
                     
-                    BeginDownloadUpdate(userCode, authentication, cunt);
+                    BeginDownloadUpdate(userCode, authentication, usefulFlag);
                 }
                 else
                 {
