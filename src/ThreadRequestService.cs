@@ -89,48 +89,48 @@ namespace ZalleVex
             string strDsChange = m_Common.FromDataSetToString(dsChange);
             // The cast requires nodeDoc to be a whole XmlDocument; passing any other XmlNode
             // throws InvalidCastException on the caller's thread before anything is queued.
-            string nodeDoc1 = m_Common.FromXmlDocumentToString((XmlDocument)nodeDoc);
+            string strNodeDoc = m_Common.FromXmlDocumentToString((XmlDocument)nodeDoc);
             DelegateRequestService task = new DelegateRequestService(RequestServiceInt);
             // No callback is given, so EndInvoke is never called and the response written back
             // through ref is discarded.
-            task.BeginInvoke(method, ref strDsChange, nodeDoc1, null, task);
+            task.BeginInvoke(method, ref strDsChange, strNodeDoc, null, task);
         }
         public void StartRequestWorkFlow(string method, DataSet dsChange, XmlNode nodeDoc)
         {
             string strDsChange = m_Common.FromDataSetToString(dsChange);
-            string nodeDoc1 = m_Common.FromXmlDocumentToString((XmlDocument)nodeDoc);
+            string strNodeDoc = m_Common.FromXmlDocumentToString((XmlDocument)nodeDoc);
             DelegateRequestService task = new DelegateRequestService(RequestWorkFlow);
-            task.BeginInvoke(method, ref strDsChange, nodeDoc1, null, task);
+            task.BeginInvoke(method, ref strDsChange, strNodeDoc, null, task);
         }
         public void StartRequestWorkFlowEvent(string method, DataSet dsChange, XmlNode nodeDoc)
         {
             string strDsChange = m_Common.FromDataSetToString(dsChange);
-            string nodeDoc1 = m_Common.FromXmlDocumentToString((XmlDocument)nodeDoc);
+            string strNodeDoc = m_Common.FromXmlDocumentToString((XmlDocument)nodeDoc);
             DelegateRequestService task = new DelegateRequestService(RequestWorkFlow);
-            task.BeginInvoke(method, ref strDsChange, nodeDoc1, new AsyncCallback(EndWorkFlowEvent), task);
+            task.BeginInvoke(method, ref strDsChange, strNodeDoc, new AsyncCallback(EndWorkFlowEvent), task);
         }
         public void StartRequestWorkFlowObjEvent(string method, DataSet dsChange, XmlNode nodeDoc)
         {
             string strDsChange = m_Common.FromDataSetToString(dsChange);
-            string nodeDoc1 = m_Common.FromXmlDocumentToString((XmlDocument)nodeDoc);
+            string strNodeDoc = m_Common.FromXmlDocumentToString((XmlDocument)nodeDoc);
             DelegateRequestService task = new DelegateRequestService(RequestWorkFlowObj);
-            task.BeginInvoke(method, ref strDsChange, nodeDoc1, new AsyncCallback(EndWorkFlowEvent), task);
+            task.BeginInvoke(method, ref strDsChange, strNodeDoc, new AsyncCallback(EndWorkFlowEvent), task);
         }
         public void StartRequestWorkFlowDocEvent(string method, DataSet dsChange, XmlNode nodeDoc)
         {
             string strDsChange = m_Common.FromDataSetToString(dsChange);
-            string nodeDoc1 = m_Common.FromXmlDocumentToString((XmlDocument)nodeDoc);
+            string strNodeDoc = m_Common.FromXmlDocumentToString((XmlDocument)nodeDoc);
             // Uses the same RequestWorkFlowObj call as StartRequestWorkFlowObjEvent; only the
             // completion differs, merging into g_MessageDoc instead of raising an event.
             DelegateRequestService task = new DelegateRequestService(RequestWorkFlowObj);
-            task.BeginInvoke(method, ref strDsChange, nodeDoc1, new AsyncCallback(EndWorkFlowDocEvent), task);
+            task.BeginInvoke(method, ref strDsChange, strNodeDoc, new AsyncCallback(EndWorkFlowDocEvent), task);
         }
         public void StartRequestServiceEvent(string method, DataSet dsChange, XmlNode nodeDoc)
         {
             string strDsChange = m_Common.FromDataSetToString(dsChange);
-            string nodeDoc1 = m_Common.FromXmlDocumentToString((XmlDocument)nodeDoc);
+            string strNodeDoc = m_Common.FromXmlDocumentToString((XmlDocument)nodeDoc);
             DelegateRequestService task = new DelegateRequestService(RequestService);
-            task.BeginInvoke(method, ref strDsChange, nodeDoc1, new AsyncCallback(EndTask), task);
+            task.BeginInvoke(method, ref strDsChange, strNodeDoc, new AsyncCallback(EndTask), task);
         }
         private void EndWorkFlowDocEvent(IAsyncResult ar)
         {
@@ -236,7 +236,7 @@ namespace ZalleVex
             StartRequestServiceEvent("Select", null, m_Common.doc);
         }
      
-        private void RequestWorkFlowObj(string method, ref string strDsChange, string strDodeDoc)
+        private void RequestWorkFlowObj(string method, ref string strDsChange, string strNodeDoc)
         {
             bool loop = true;
             int tries = 0;
@@ -244,7 +244,7 @@ namespace ZalleVex
             Hashtable ht = new Hashtable();
             ht["serviceCode"] = method;
             ht["strdsInput"] = strDsChange;
-            ht["docXml"] = strDodeDoc;
+            ht["docXml"] = strNodeDoc;
             // Retries, 10 times at most and 0.3 s apart, while the exception text matches one of
             // the three listed network messages; any other error is logged and the loop ends.
             while (loop)
@@ -275,7 +275,7 @@ namespace ZalleVex
                 }
             }
         }
-        private void RequestWorkFlow(string method, ref string strDsChange, string strDodeDoc)
+        private void RequestWorkFlow(string method, ref string strDsChange, string strNodeDoc)
         {
             bool loop = true;
             int tries = 0;
@@ -283,7 +283,7 @@ namespace ZalleVex
             Hashtable ht = new Hashtable();
             ht["serviceCode"] = method;
             ht["strdsInput"] = strDsChange;
-            ht["docXml"] = strDodeDoc;
+            ht["docXml"] = strNodeDoc;
             while (loop)
             {
                 try
@@ -308,7 +308,7 @@ namespace ZalleVex
                 }
             }
         }
-        private void RequestService(string method, ref string strDsChange, string strDodeDoc)
+        private void RequestService(string method, ref string strDsChange, string strNodeDoc)
         {
             bool loop = true;
             int tries = 0;
@@ -316,7 +316,7 @@ namespace ZalleVex
             Hashtable ht = new Hashtable();
             ht["serviceCode"] = method;
             ht["strdsInput"] = strDsChange;
-            ht["docXml"] = strDodeDoc;
+            ht["docXml"] = strNodeDoc;
             while (loop)
             {
                 try
@@ -341,7 +341,7 @@ namespace ZalleVex
                 }
             }
         }
-        private void RequestServiceInt(string method, ref string strDsChange, string strDodeDoc)
+        private void RequestServiceInt(string method, ref string strDsChange, string strNodeDoc)
         {
             bool loop = true;
             int tries = 0;
@@ -349,7 +349,7 @@ namespace ZalleVex
             Hashtable ht = new Hashtable();
             ht["serviceCode"] = method;
             ht["strdsInput"] = strDsChange;
-            ht["docXml"] = strDodeDoc;
+            ht["docXml"] = strNodeDoc;
             while (loop)
             {
                 try
