@@ -277,9 +277,9 @@ namespace ZalleVex
         {
             try
             {
-                int sendMessage = m_Common.ConvertToInt(strRet);
+                int sendResult = m_Common.ConvertToInt(strRet);
                 // Any reply that converts to a number below 1 counts as a failed send.
-                if (sendMessage < 1) MessageBox.Show("发送失败");
+                if (sendResult < 1) MessageBox.Show("发送失败");
             }
             catch (Exception E)
             {

@@ -136,7 +136,7 @@ namespace ZalleVex
                 // throws and is logged.
                 if (value != System.DBNull.Value)
                 {
-                    string onLine = (string)value;
+                    string state = (string)value;
 
                     if (cellIsVisible)
                     {
@@ -331,14 +331,14 @@ namespace ZalleVex
                 {
                     // "1" shows ready, "2" shows loading, and any other string, including an empty
                     // one, shows waiting. Each resource must be an Icon, or the cast throws.
-                    string onLine = (string)value;
+                    string state = (string)value;
 
                     //根据不同状态显示不同图标
-                    if (onLine == "1")
+                    if (state == "1")
                     {
                         image = ((System.Drawing.Icon)(rm.GetObject("ready"))).ToBitmap();
                     }
-                    else if (onLine == "2")
+                    else if (state == "2")
                     {
                         image = ((System.Drawing.Icon)(rm.GetObject("loading"))).ToBitmap();
                     }

@@ -3226,8 +3226,8 @@ namespace ZalleVex
 						form.ShowDialog();
 					}
 
-					string newMessageCount = string.Format("在线客服：您有{0}条新的短消息！",0);
-					linkLabel_Service.Text = newMessageCount;
+					string strDisplay = string.Format("在线客服：您有{0}条新的短消息！",0);
+					linkLabel_Service.Text = strDisplay;
 					pictureBox_MessageFlash.Visible = false;
 				}
 
@@ -3347,8 +3347,8 @@ namespace ZalleVex
 
 				}
 
-				string newMessageCount = string.Format("在线客服：您有{0}条新的短消息！",m_Common.g_NewMessageCount);
-				linkLabel_Service.Text = newMessageCount;
+				string strDisplay = string.Format("在线客服：您有{0}条新的短消息！",m_Common.g_NewMessageCount);
+				linkLabel_Service.Text = strDisplay;
 				
 				if(m_Common.g_NewMessageCount > 0)
 				{

@@ -107,8 +107,8 @@ namespace ZalleVex
             }
             catch (System.Exception e)
             {
-                string m_Message = e.ToString();
-                if (m_Message.IndexOf("newPlaylist") != -1)
+                string strMessage = e.ToString();
+                if (strMessage.IndexOf("newPlaylist") != -1)
                 {
                     MessageBox.Show("系统要求安装Mediaplayer9以上版本播放器，否则无法正常使用");
                 
@@ -137,13 +137,13 @@ namespace ZalleVex
             {
 
                 m_Common.AddDebugInfo(1);
-                string DirectoryPath,filter;
+                string reviewTime,filter;
 
                 DateTime currentDay = DateTime.Today;
                 currentDay = currentDay.AddDays(2);
                 currentDay = currentDay.AddHours(-11);
-                DirectoryPath = currentDay.ToString("yyyy-MM-dd HH:mm:ss");
-                filter = string.Format(" USER_ID = {0} and REVIEW_TIME <= '{1}'", m_Common.USER_INFO_ID.ToString(), DirectoryPath);
+                reviewTime = currentDay.ToString("yyyy-MM-dd HH:mm:ss");
+                filter = string.Format(" USER_ID = {0} and REVIEW_TIME <= '{1}'", m_Common.USER_INFO_ID.ToString(), reviewTime);
                 m_Common.AddDebugInfo(2);
                 m_dtT_REVIEW_TASK = m_Common.GetDataTable("T_REVIEW_TASK", filter);
                 m_Common.AddDebugInfo(3);
@@ -1167,12 +1167,12 @@ namespace ZalleVex
         private void BindUserName()
         {
             m_Common.AddDebugInfo(1);
-            DataTable m_dtUser = m_Common.GetDataTable("USER_INFO",string.Format("USER_CODE = '{0}'",EscapeQuote(m_Common.userCode)));
+            DataTable dtUser = m_Common.GetDataTable("USER_INFO",string.Format("USER_CODE = '{0}'",EscapeQuote(m_Common.userCode)));
             m_Common.AddDebugInfo(2);
-            if (m_dtUser!=null && m_dtUser.Rows.Count >0)
+            if (dtUser!=null && dtUser.Rows.Count >0)
             {
                 m_Common.AddDebugInfo(3);
-                string strName = string.Format("{0}，您好！ 您目前的级别是：{1}",m_dtUser.Rows[0]["USER_CODE"].ToString(),
+                string strName = string.Format("{0}，您好！ 您目前的级别是：{1}",dtUser.Rows[0]["USER_CODE"].ToString(),
                     m_Common.GetChangedDegree(m_Common.g_dtUserInfo.Rows[0]["CURRENT_DEGREE"]));
                 label_Name.Text = strName;
             }

@@ -216,18 +216,18 @@ namespace ZalleVex
                 if (m_dvT_SENTENCE != null)
                 {
                     DataView dv = m_dvT_SENTENCE;
-                    int flag = 0;
+                    int sentenceCount = 0;
                     // The cap of 5 matches the length of m_SentenceFlag and the index limit used
                     // in timer_PlayList_Tick.
                     if (dv.Count > 5)
                     {
-                        flag = 5;
+                        sentenceCount = 5;
                     }
                     else
                     {
-                        flag = dv.Count;
+                        sentenceCount = dv.Count;
                     }
-                    for (int index = 0; index < flag; index++)
+                    for (int index = 0; index < sentenceCount; index++)
                     {
                         string T_SENTENCE_ID = dv[index]["T_SENTENCE_ID"].ToString();
                         string fileName = strPath + string.Format("\\{0}.wma", m_Common.GetSentenceNumber(T_SENTENCE_ID));
@@ -1444,8 +1444,8 @@ namespace ZalleVex
                     object result = this.m_Common.RequestWorkFlow("ChangeDegreeByTest", null, this.m_Common.doc);
                     // Results of 0 or more count as success. A negative result leaves the local
                     // change pending and shows an error.
-                    int m_IRet = m_Common.ConvertToInt(result);
-                    if (m_IRet >= 0)
+                    int nRet = m_Common.ConvertToInt(result);
+                    if (nRet >= 0)
                     {
                         this.m_Common.g_dtUserInfo.AcceptChanges();
                         this.m_Model.g_NewArticleFlag = true;

@@ -164,10 +164,10 @@ namespace ZalleVex
                         string strUrls = URL + "&ClearCushion=true"; 
                         HttpWebRequest webRequest = m_Common.CreateWebRequestWithProxy(strUrls) ;
                        WebResponse webResponse = webRequest.GetResponse();
-                        Stream checkoutUrl = webResponse.GetResponseStream();
-                        StreamReader htmlReader = new StreamReader(checkoutUrl, System.Text.Encoding.UTF8);
+                        Stream checkStream = webResponse.GetResponseStream();
+                        StreamReader htmlReader = new StreamReader(checkStream, System.Text.Encoding.UTF8);
                         string ReturnStr =  htmlReader.ReadToEnd();
-                        checkoutUrl.Close();
+                        checkStream.Close();
                         htmlReader.Close();
                         
                         if (ReturnStr != "end")
