@@ -122,9 +122,9 @@ namespace ZalleVex
         {
             try
             {
-                string version  = "";
-                string usefulFlag = "";
-                string flag     = "";
+                string version      = "";
+                string usefulFlag   = "";
+                string flag         = "";
                 m_Common.ReadVersion(ref version, ref usefulFlag, ref flag);
 
                 if (flag == "false")
